@@ -32,7 +32,7 @@ public class UiHoleAdsPanel : UiPanel
         Tr_bg.localScale = new Vector3(0, 0, 0);
         Tr_bg.DOScale(1f, 0.3f).SetEase(global::DG.Tweening.Ease.OutBack);
 
-        Obj_cntitle.SetActive(MultiLanguageMgr.LType == LanguageType.Chinese);
+        Obj_cntitle.SetActive(MultiLanguageMgr.LType == LanguageType.ChineseSimplified);
         Obj_entitle.SetActive(MultiLanguageMgr.LType == LanguageType.English);
     }
 

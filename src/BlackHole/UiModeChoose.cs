@@ -86,7 +86,7 @@ public class UiModelChoose : UiPanel
         Obj_freetips3.SetActive(HoleDataMgr.UserData.personalFreeCount <= 0);
         Obj_adstips3.SetActive(!HoleDataMgr.UserData.watchPersonalAds && (HoleDataMgr.UserData.personalFreeCount > 0) && (HoleDataMgr.UserData.personalAdsCount == 0));
 
-        if (MultiLanguageMgr.LType == LanguageType.CN)
+        if (MultiLanguageMgr.LType == LanguageType.ChineseSimplified)
         {
             Lab_remainDes2.text = "今日剩余挑战次数：" + (3 - HoleDataMgr.UserData.challengeAdsCount)+"次";
             Lab_remainDes3.text = "今日剩余挑战次数：" + (3 - HoleDataMgr.UserData.personalAdsCount)+"次";

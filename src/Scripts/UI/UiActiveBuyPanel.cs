@@ -30,7 +30,7 @@ namespace BlackHole
             Obj_en = (GameObject)UIComponents["Obj_en"];
 
             Lab_sure.text = MultiLanguageMgr.GetText(70017);
-            Obj_cn.SetActive(MultiLanguageMgr.LType == LanguageType.Chinese);
+            Obj_cn.SetActive(MultiLanguageMgr.LType == LanguageType.ChineseSimplified);
             Obj_en.SetActive(MultiLanguageMgr.LType == LanguageType.English);
             
             EventControl.AddListener<bool, string>(this, "Pay", BuyCoin_Callback);

@@ -201,7 +201,7 @@ public class UiAwardPanel : UiPanel
                 Btn_wuClick.enabled = false;
 
                 Log.Error("  timeLogin ========= " + (int)(TimeTools.ConvertStringToDateTime(timeLogin) - TimeTools.ConvertStringToDateTime(BlackHole.HoleDataMgr.UserData.timesNdwu)).TotalHours);
-                if (BlackHole.MultiLanguageMgr.LType == BlackHole.MultiLanguageMgr.LanguageType.Chinese)
+                if (MultiLanguageMgr.LType == LanguageType.ChineseSimplified)
                 {
                     Lab_timerFree.text = 12 - (int)(TimeTools.ConvertStringToDateTime(timeLogin) - TimeTools.ConvertStringToDateTime(BlackHole.HoleDataMgr.UserData.timesNdwu)).TotalHours + "小时后免费";
                 }

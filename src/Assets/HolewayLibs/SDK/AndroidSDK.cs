@@ -1,10 +1,8 @@
-using Alnodexs.Ads;
 using SoulEngine.UI;
 using SoulEngine;
 using UnityEngine;
 using Umeng;
 using BlackHole;
-using UI.MessageUI;
 
 public class AndroidSDK : ISDK
 {

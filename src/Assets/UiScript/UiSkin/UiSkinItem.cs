@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using SoulEngine;
+using SoulEngine.UI;
 using BlackHole;
 
 public class UiSkinItem : MonoBehaviour
@@ -66,7 +67,7 @@ public class UiSkinItem : MonoBehaviour
     private void BtnSkin_Click()
     {
         Debug.LogError("  BtnSkin_Click ==== ");
-        SDKManager.Instance.Pay("helo3.", "稀有皮肤", "0.99");
+        SDKManager.Instance.Pay("helo3.", "稀有皮肤", "0.99", "");
         skinPanel.tempBuyItem = this;
     }
 

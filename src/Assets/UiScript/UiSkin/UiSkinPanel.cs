@@ -1,7 +1,6 @@
 using SoulEngine.UI;
-using SoulEngine.UnityPool;
 using SoulEngine;
-using Boo.Lang;
+using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
 using System;

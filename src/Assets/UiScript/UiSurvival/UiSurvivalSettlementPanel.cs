@@ -1,6 +1,5 @@
 using SoulEngine.UI;
 using SoulEngine;
-using SoulEngine.UnityPool;
 using UnityEngine.UI;
 using System;
 using UnityEngine.SceneManagement;
@@ -43,7 +42,7 @@ namespace BlackHole
             {
                 SDKManager.Instance.Event("show_double");
                 Btn_LookAt.gameObject.SetActive(true);
-                Btn_LookAt.transform.Enlarge(1.2f, 0.5f);
+                AnimMgr.Enlarge(Btn_LookAt.transform, 1.2f, 0.5f);
                 Btn_Continue.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -473);
             }
             Btn_Continue.gameObject.SetActive(false);
@@ -51,7 +50,7 @@ namespace BlackHole
             gameObject.Invoke(1.5f, () =>
             {
                 Btn_Continue.gameObject.SetActive(true);
-                Btn_Continue.transform.Enlarge(1, 0.5f);
+                AnimMgr.Enlarge(Btn_Continue.transform, 1, 0.5f);
             });
 
             EventControl.AddListener<string, bool>(this, "Ads_DoubleCoinAward", AdsDone);

@@ -1,9 +1,7 @@
 using DG.Tweening;
-using HedgehogTeam.EasyTouch;
 using System;
 using System.Collections.Generic;
 using SoulEngine;
-using SoulEngine.Tool;
 using SoulEngine.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -235,7 +233,7 @@ namespace BlackHole
                 LabDownTime.text = string.Format("<size=36>{0}:{1}</size>", zongshu, PlayerPool.GetOtherPlayerCount() - 1);
                 if (PlayerPool.GetOtherPlayerCount() - 1 <= 0)
                 {
-                    Mediator.EndGame();
+                    Mediator.EndGame(null);
                 }
             }
             for (int i = 0; i < list.Count; i++)

@@ -112,7 +112,7 @@ public class UiSkinAdsPanel : UiPanel
         {
             if (!AdsManager.Instance.AdsReady(AdsManager.Instance.mainskin))
             {
-                PanelRoot.TipsPanel.NewChildPanel<UiTipsNetPanel>("UI/UiTips/UiTipsNetPanel", LoadType.InResource).Show();
+                PanelRoot.TipsPanel.NewChildPanel<UiTipsNetPanel>("UI/UiTips/UiTipsNetPanel", LoadType.Resources).Show();
                 return;
             }
 

@@ -42,7 +42,7 @@ public class UiVIPBuyPanel : UiPanel
         Tr_bg.DOScale(1, 0.3f).SetEase(Ease.OutBack);
 
         Obj_EnTitle.SetActive(MultiLanguageMgr.LType == LanguageType.English);
-        Obj_CnTitle.SetActive(MultiLanguageMgr.LType == LanguageType.Chinese ||
+        Obj_CnTitle.SetActive(MultiLanguageMgr.LType == LanguageType.ChineseSimplified ||
                               MultiLanguageMgr.LType == LanguageType.ChineseTraditional);
     }
 

@@ -20,7 +20,7 @@ namespace BlackHole
                   });
               });
         }
-        public static void EnlargeAndCancleByOver(Transform tr, float enlargeSize, float time, float overTime, System.Action callback = null)
+        public static void EnlargeAndCancleByOver(Transform tr, float enlargeSize, float time, float overTime = 1f, System.Action callback = null)
         {
             tr.transform.localScale = Vector3.zero;
             tr.DOScale(Vector3.one * enlargeSize, time / 2).SetEase(Ease.OutExpo).OnComplete(() =>

@@ -166,7 +166,7 @@ namespace BlackHole
                 Obj_Title1.SetActive(false);
             }
 
-            if (MultiLanguageMgr.LType == LanguageType.Chinese) {
+            if (MultiLanguageMgr.LType == LanguageType.ChineseSimplified) {
                 ((GameObject) UIComponents["Obj_GoogleTitle"]).SetActive(false);
                 Obj_Title1.SetActive(true);
             }
@@ -240,7 +240,7 @@ namespace BlackHole
                 if (HoleDataMgr.UserData.PlayGameCount <= 2)
                 {
                     string text = string.Empty;
-                    if (MultiLanguageMgr.LType == LanguageType.Chinese)
+                    if (MultiLanguageMgr.LType == LanguageType.ChineseSimplified)
                     {
                         text = "第三局解锁";
                     }
@@ -354,7 +354,7 @@ namespace BlackHole
                     return;
                 }
                 else {
-                    Singleton<AdsManager>.Instance.ShowAds(AdsManager.Instance.buffjiacheng,null);
+                    Singleton<AdsManager>.Instance.ShowAds(AdsManager.Instance.buffjiacheng);
                 }
 
             }
@@ -378,7 +378,7 @@ namespace BlackHole
 
             if (btn.name == "Btn_AdsBuy") {
                 Debug.LogError("购买加速道具广告");
-                Singleton<AdsManager>.Instance.ShowAds(AdsManager.Instance.goumaijiasu,null);
+                Singleton<AdsManager>.Instance.ShowAds(AdsManager.Instance.goumaijiasu);
                 Singleton<SDKManager>.Instance.Event("AdsBuySpeedUp");
             }
 
@@ -444,7 +444,7 @@ namespace BlackHole
 
                 Img_StartButSpeedUpBack.gameObject.SetActive(false);
                 Btn_StartSpeedUpClose.gameObject.SetActive(false);
-                Singleton<AdsManager>.Instance.ShowAds(AdsManager.Instance.kaijugoumaijiasu,null);
+                Singleton<AdsManager>.Instance.ShowAds(AdsManager.Instance.kaijugoumaijiasu);
                 Singleton<SDKManager>.Instance.Event("BugKaiJuSpeedUp");
 
             }
@@ -525,7 +525,7 @@ namespace BlackHole
 
             Btn_StartSpeedUpClose.gameObject.SetActive(false);
             ShowMenuCount++;
-            var isShowUpLevel = Mediator.UserUpLevel();
+            var isShowUpLevel = Mediator.UserUpLevel(false);
             if (HoleDataMgr.UnLockMap())
             {
                 Log.Error("UserUpLevel");
@@ -562,7 +562,7 @@ namespace BlackHole
 
             SoundManager.SoundVolume(1);
             if (!HoleDataMgr.UserData.buyVip) {
-                Singleton<AdsManager>.Instance.ShowAds(AdsManager.Instance.bannerAds,null);
+                Singleton<AdsManager>.Instance.ShowAds(AdsManager.Instance.bannerAds);
             }
 
             HoleDataMgr.UserData.lastOperate = "last_main";

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using SoulEngine;
-using SimpleJSON;
 using System;
 
 

@@ -423,7 +423,7 @@ namespace BlackHole
                 s %= 60;
             }
             string str = string.Empty;
-            if(MultiLanguageMgr.LType == MultiLanguageMgr.LanguageType.Chn)
+            if(MultiLanguageMgr.LType == LanguageType.ChineseSimplified)
             {
                 str = m + "分" + s + "秒后免费";
             }

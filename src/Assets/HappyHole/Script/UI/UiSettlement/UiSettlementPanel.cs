@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using SoulEngine;
 using SoulEngine.UI;
-using SoulEngine.Tools;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 
@@ -107,7 +106,7 @@ namespace BlackHole
         {
             base.Show();
             Btn_Continue.gameObject.SetActive(false);
-            if (MultiLanguageMgr.LType == LanguageType.Chinese)
+            if (MultiLanguageMgr.LType == LanguageType.ChineseSimplified)
             {
                 Lab_BtnDesc.text = "返回主界面";
             }

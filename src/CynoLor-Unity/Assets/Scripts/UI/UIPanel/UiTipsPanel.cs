@@ -16,8 +16,8 @@ namespace BlackHole
         {
             base.Awake();
             isCanPlay = true;
-            NewChildPanel<UiSkinUnlockTipsPanel>("UI/UiTips/UiSkinUnlockTipsPanel", LoadType.Resource).Hide();
-            NewChildPanel<UiUnlockMapPanel>("UI/UiTips/UiUnlockMapPanel", LoadType.Resource).Hide();
+            NewChildPanel<UiSkinUnlockTipsPanel>("UI/UiTips/UiSkinUnlockTipsPanel", LoadType.Resources).Hide();
+            NewChildPanel<UiUnlockMapPanel>("UI/UiTips/UiUnlockMapPanel", LoadType.Resources).Hide();
 
             EventControl.AddListener<int>(this, "Skin_Unlock", SkinUnlock);
             EventControl.AddListener<int>(this, "Map_Unlock", MapUnlock);
