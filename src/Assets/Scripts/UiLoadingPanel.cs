@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using SoulEngine;
 using SoulEngine.UI;
 using BlackHole;
 using System;

@@ -416,7 +416,7 @@ namespace BlackHole
         /// </summary>
         public void ContinueTimer()
         {
-            _downTimer.StopTimer();
+            _downTimer.ContinueTimer();
             PlayerPool.RecoverAllHole();
         }
 
@@ -425,7 +425,7 @@ namespace BlackHole
         /// </summary>
         public void StopTimer()
         {
-            _downTimer.ContinueTimer();
+            _downTimer.StopTimer();
             PlayerPool.StopAllHole();
         }
 

@@ -1,0 +1,6 @@
+using SoulEngine;
+
+public class CarMapManager : UnitySingleton<CarMapManager>
+{
+    public bool isDebugCarLine;
+}

@@ -1,0 +1,163 @@
+// The host: plays the Unity player's part (Unity is not available here). It boots the stand-in engine,
+// loads scene "game", steps frames and turns commands (wait, click, type, touch, release, open, ui, world)
+// into input and text dumps of the screen and the 3D view.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using BlackHole;
+using SoulEngine.UI;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace BlackHole.Host
+{
+    public static class Host
+    {
+        public const float FrameTime = 1f / 30f;
+
+        public static void Boot(int seed = 1)
+        {
+            Engine.Reset();
+            UnityEngine.Random.InitState(seed);
+            Engine.SceneBuilder = SceneBuilder.Build;
+            UnityEngine.SceneManagement.SceneManager.LoadScene("game");
+            Engine.Step(FrameTime);
+        }
+
+        public static void Wait(float seconds)
+        {
+            for (int i = Mathf.RoundToInt(seconds / FrameTime); i > 0; i--)
+            {
+                Engine.Step(FrameTime);
+            }
+        }
+
+        public static string Run(string line)
+        {
+            string[] args = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (args.Length == 0 || args[0].StartsWith("#")) return "";
+            switch (args[0])
+            {
+                case "wait":
+                    Wait(float.Parse(args[1], CultureInfo.InvariantCulture));
+                    return "waited " + args[1] + " s";
+                case "click": return Click(args[1]);
+                case "type": return Type(args[1], args.Length > 2 ? args[2] : "");
+                case "touch":
+                    InputState.Press(new Vector2(Screen.width / 2f + float.Parse(args[1], CultureInfo.InvariantCulture),
+                        Screen.height / 2f + float.Parse(args[2], CultureInfo.InvariantCulture)));
+                    return "touching " + args[1] + " " + args[2];
+                case "release":
+                    InputState.Release();
+                    return "released";
+                case "open": return Open(args[1], args[2]);
+                case "ui": return Ui();
+                case "world": return World();
+                default: return "unknown command: " + args[0];
+            }
+        }
+
+        /// <summary>The exceptions the game threw since the last call, one line each.</summary>
+        public static string Errors()
+        {
+            var sb = new StringBuilder();
+            foreach (Exception e in Engine.Errors)
+            {
+                sb.AppendLine("error: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n')[0].Trim());
+            }
+            Engine.Errors.Clear();
+            return sb.ToString();
+        }
+
+        /// <summary>The topmost active, interactable button named NAME (or PARENT/NAME) is clicked.</summary>
+        public static string Click(string path)
+        {
+            string[] parts = path.Split('/');
+            string name = parts[parts.Length - 1];
+            Button button = Engine.Objects().Reverse()
+                .Where(go => go.name == name && go.activeInHierarchy && (parts.Length == 1 || HasAncestor(go.transform, parts[0])))
+                .Select(go => go.GetComponent<Button>())
+                .FirstOrDefault(b => b != null && b.enabled && b.interactable);
+            if (button == null) return "no button " + path;
+            button.onClick.Invoke();
+            return "clicked " + path;
+        }
+
+        public static string Type(string name, string text)
+        {
+            InputField field = Engine.Objects().Where(go => go.name == name && go.activeInHierarchy)
+                .Select(go => go.GetComponent<InputField>()).FirstOrDefault(f => f != null);
+            if (field == null) return "no input field " + name;
+            field.text = text;
+            return "typed " + text + " in " + name;
+        }
+
+        public static string Open(string typeName, string path)
+        {
+            Type type = typeof(UiMenuPanel).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(UiPanel).IsAssignableFrom(t));
+            if (type == null) return "no panel type " + typeName;
+            var panel = (UiPanel)typeof(UiPanel).GetMethod("NewChildPanel").MakeGenericMethod(type)
+                .Invoke(PanelRoot.WinPanel, new object[] { path, SoulEngine.LoadType.Resources });
+            panel.Show();
+            return "opened " + typeName;
+        }
+
+        /// <summary>The screen as text: active panels, their labels and buttons, indented by hierarchy.</summary>
+        public static string Ui()
+        {
+            var sb = new StringBuilder();
+            foreach (Transform layer in SoulEngine.UiRoot.uiRoot.UiCanvas.transform)
+            {
+                DumpUi(layer, 0, sb);
+            }
+            return sb.ToString().TrimEnd();
+        }
+
+        private static void DumpUi(Transform tr, int depth, StringBuilder sb)
+        {
+            if (!tr.gameObject.activeInHierarchy) return;
+            string line = null;
+            Text text = tr.GetComponent<Text>();
+            Button button = tr.GetComponent<Button>();
+            if (tr.GetComponent<UiPanel>() != null) line = "<" + tr.name + ">";
+            else if (button != null) line = "[" + tr.name + "]" + (button.interactable ? "" : " (disabled)");
+            else if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) line = tr.name + ": " + text.text.Replace("\n", " | ");
+            if (line != null)
+            {
+                sb.Append(' ', depth * 2).AppendLine(line);
+                depth++;
+            }
+            foreach (Transform child in tr)
+            {
+                DumpUi(child, depth, sb);
+            }
+        }
+
+        /// <summary>The 3D view as text: the scene, each hole, the buildings left and what moves.</summary>
+        public static string World()
+        {
+            var sb = new StringBuilder();
+            sb.AppendLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            foreach (BasePlayer hole in PlayerPool.GetPlayers())
+            {
+                Vector3 p = hole.transform.position;
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "hole {0} \"{1}\" level {2} radius {3} score {4} at {5:0.0},{6:0.0}{7}",
+                    hole.name, hole.PlayerName, hole.HoleLevel, hole.HoleRadius, hole.Score, p.x, p.z, hole.IsDead ? " dead" : ""));
+            }
+            var buildings = Engine.Objects().Select(go => go.GetComponent<BaseBuilding>()).Where(b => b != null).ToList();
+            sb.AppendLine("buildings " + buildings.Count(b => b.gameObject.activeInHierarchy) + " of " + buildings.Count + " left, score sum " + BuildingPool.Sum);
+            return sb.ToString().TrimEnd();
+        }
+
+        private static bool HasAncestor(Transform tr, string name)
+        {
+            for (Transform p = tr.parent; p != null; p = p.parent)
+            {
+                if (p.name == name) return true;
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,116 @@
+// The host's scene builder: engine scenes are not written, so each scene ("game" and every map scene of
+// ScenesConfig column 1) is laid out here as a plain scene holding the game's own components.
+using System;
+using BlackHole;
+using UnityEngine;
+
+namespace BlackHole.Host
+{
+    public static class SceneBuilder
+    {
+        // people, cars, props, houses, buildings, towers: score keys (first 4 characters) and footprint sizes
+        private static readonly string[] People = { "1005", "1006", "1007", "1008", "1009" };
+        private static readonly string[] Cars = { "2013", "3004", "3005", "3006", "3007" };
+        private static readonly string[] Props = { "3011", "3012", "3013", "3014", "3015", "3017" };
+        private static readonly string[] Houses = { "4002", "4003", "4004", "4005", "4006", "4007", "4009" };
+        private static readonly string[] Buildings = { "5001", "5002", "5003", "5004", "5005" };
+        private static readonly string[] Towers = { "6001", "6002", "6003", "6004", "6005", "6006" };
+
+        public static void Build(string scene)
+        {
+            if (scene == "game")
+            {
+                new GameObject("GameEntry").AddComponent<GameEntry>();
+            }
+
+            var random = new System.Random(Seed(scene));
+            Vector2 half = HalfSize(scene);
+            var tools = new GameObject("SceneTools", typeof(SceneTools));
+
+            var create = Child(tools.transform, "CreatePlayerPosition", Vector3.zero);
+            for (int i = 0; i < 20; i++)
+            {
+                Child(create, "Position" + i, new Vector3(Range(random, -20, 20), 0, Range(random, -20, 20)));
+            }
+
+            var nodes = Child(tools.transform, "GenerateNodes", Vector3.zero);
+            var building = Child(tools.transform, "building", Vector3.zero);
+            int n = 0;
+            for (int i = 0; i < 5; i++)
+            {
+                var node = Child(nodes, "Node" + i, i == 0 ? Vector3.zero : new Vector3(half.x * (i % 2 == 0 ? 0.5f : -0.5f), 0, half.y * (i < 3 ? 0.5f : -0.5f)));
+                for (int k = 0; k < 16; k++)
+                {
+                    Box(building, Pick(random, People), n++, node.position.x + Range(random, -12, 12), node.position.z + Range(random, -12, 12), 0.6f, 1.8f);
+                }
+            }
+            Child(tools.transform, "SphereBoundary", Vector3.zero);
+
+            for (float x = -half.x + 10; x <= half.x - 10; x += 20)
+            {
+                for (float z = -half.y + 10; z <= half.y - 10; z += 20)
+                {
+                    double kind = random.NextDouble();
+                    if (kind < 0.4) Box(building, Pick(random, Houses), n++, x, z, 3 + (float)random.NextDouble() * 4, 4 + (float)random.NextDouble() * 4);
+                    else if (kind < 0.65) Box(building, Pick(random, Buildings), n++, x, z, 8 + (float)random.NextDouble() * 4, 10 + (float)random.NextDouble() * 10);
+                    else if (kind < 0.75) Box(building, Pick(random, Towers), n++, x, z, 13 + (float)random.NextDouble() * 5, 25 + (float)random.NextDouble() * 15);
+                    else Box(building, Pick(random, Props), n++, x, z, 1.2f + (float)random.NextDouble() * 1.3f, 1.5f);
+
+                    for (int k = 0; k < 2; k++)
+                    {
+                        Box(building, Pick(random, People), n++, x + 9 + Range(random, -1, 1), z + Range(random, -9, 9), 0.6f, 1.8f);
+                    }
+                    Box(building, Pick(random, Cars), n++, x + Range(random, -9, 9), z + 9, 1.8f, 1.5f, 4f);
+                }
+            }
+        }
+
+        private static Vector2 HalfSize(string scene)
+        {
+            switch (scene)
+            {
+                case "Haidao": return new Vector2(140, 140);
+                case "Jurassic": return new Vector2(160, 160);
+                case "Changan": return new Vector2(110, 110);
+                case "Christmas": return new Vector2(115, 160);
+                case "Candyworld": return new Vector2(125, 125);
+                default: return new Vector2(120, 120);
+            }
+        }
+
+        private static void Box(Transform parent, string key, int index, float x, float z, float size, float height, float length = 0)
+        {
+            var go = new GameObject(key + "_" + index);
+            go.transform.SetParent(parent, false);
+            go.transform.position = new Vector3(x, 0, z);
+            var box = go.AddComponent<BoxCollider>();
+            box.size = new Vector3(size, height, length > 0 ? length : size);
+            box.center = new Vector3(0, height / 2, 0);
+        }
+
+        private static Transform Child(Transform parent, string name, Vector3 position)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            go.transform.localPosition = position;
+            return go.transform;
+        }
+
+        private static string Pick(System.Random random, string[] keys)
+        {
+            return keys[random.Next(keys.Length)];
+        }
+
+        private static float Range(System.Random random, float min, float max)
+        {
+            return min + (float)random.NextDouble() * (max - min);
+        }
+
+        private static int Seed(string scene)
+        {
+            int seed = 0;
+            foreach (char c in scene) seed = seed * 31 + c;
+            return seed;
+        }
+    }
+}

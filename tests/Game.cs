@@ -1,0 +1,40 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace BlackHole.Tests
+{
+    /// <summary>Plays the game through the host, as a player would: one host process per run, commands on its input.</summary>
+    public sealed class Game : IDisposable
+    {
+        public readonly string DataPath = Path.Combine(Path.GetTempPath(), "blackhole-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>Starts the host on this game's save folder, runs the commands and returns what it printed.</summary>
+        public string Play(params string[] commands)
+        {
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.Environment["PERSISTENT_DATA_PATH"] = DataPath;
+            using (Process host = Process.Start(start))
+            {
+                host.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+                host.StandardInput.Close();
+                host.ErrorDataReceived += (s, e) => { };
+                host.BeginErrorReadLine();
+                string output = host.StandardOutput.ReadToEnd();
+                host.WaitForExit();
+                if (host.ExitCode != 0 || output.Contains("\nerror: ")) throw new Exception("the game failed:\n" + output);
+                return output;
+            }
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+        }
+    }
+}
