@@ -96,6 +96,7 @@ namespace BlackHole
         {
             if (state)
             {
+                HoleDataMgr.UserData.UpdateSkin(skinId, true);
                 UnitySingleton<SceneMgr>.Instance.Record();
                 EventControl.Dispatch(this, "RandomMainBtn");
             }
@@ -105,7 +106,9 @@ namespace BlackHole
 
         private void AdsTryPlaySkinDone(string name, bool state)
         {
-            EventControl.Dispatch(this, "ChooseLevel", mapId, false);
+            CommonData.IsTryUsingSkin = true;
+            CommonData.tryUsingSkinId = skinId;
+            EventControl.Dispatch(this, "ChooseLevel", mapId);
             CloseImmediate();
         }
 

@@ -57,6 +57,7 @@ namespace BlackHole
                         EventControl.Dispatch(this, MesgEvent.Ads_BigHole, adsType, state);
                         break;
                     case "guanggaorenwu"://观看指定广告
+                        EventControl.Dispatch(this, MesgEvent.Ads_OnlineAward3, adsType, state);
                         break;
                     case "zaixianjiangli4":
                         EventControl.Dispatch(this, MesgEvent.Ads_OnlineAward, adsType, state);

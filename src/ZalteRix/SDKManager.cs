@@ -62,7 +62,6 @@ public class SDKManager : Singleton<SDKManager>
             return;
         string evt = BlackHole.ConfigMgr.UmengEvent[id.ToString()][1];
         Event(evt);
-        Umeng.Analytics.Event(evt);
     }
 
     public void Event(string evt)

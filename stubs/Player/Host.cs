@@ -2,6 +2,7 @@
 // loads scene "game", steps frames and turns commands (wait, click, type, touch, release, open, ui, world)
 // into input and text dumps of the screen and the 3D view.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -26,10 +27,14 @@ namespace BlackHole.Host
             Engine.Step(FrameTime);
         }
 
+        // positions before the last frame of the last wait: what moved in it
+        private static Dictionary<Transform, Vector3> _lastFrame = new Dictionary<Transform, Vector3>();
+
         public static void Wait(float seconds)
         {
             for (int i = Mathf.RoundToInt(seconds / FrameTime); i > 0; i--)
             {
+                if (i == 1) _lastFrame = Engine.Objects().ToDictionary(go => go.transform, go => go.transform.position);
                 Engine.Step(FrameTime);
             }
         }
@@ -43,7 +48,7 @@ namespace BlackHole.Host
                 case "wait":
                     Wait(float.Parse(args[1], CultureInfo.InvariantCulture));
                     return "waited " + args[1] + " s";
-                case "click": return Click(args[1]);
+                case "click": return Click(args[1], args.Length > 2 ? int.Parse(args[2]) : -1);
                 case "type": return Type(args[1], args.Length > 2 ? args[2] : "");
                 case "touch":
                     InputState.Press(new Vector2(Screen.width / 2f + float.Parse(args[1], CultureInfo.InvariantCulture),
@@ -71,17 +76,18 @@ namespace BlackHole.Host
             return sb.ToString();
         }
 
-        /// <summary>The topmost active, interactable button named NAME (or PARENT/NAME) is clicked.</summary>
-        public static string Click(string path)
+        /// <summary>The topmost active, interactable button named NAME (or PARENT/NAME) is clicked, or the N-th of them in screen order.</summary>
+        public static string Click(string path, int index = -1)
         {
             string[] parts = path.Split('/');
             string name = parts[parts.Length - 1];
-            Button button = Engine.Objects().Reverse()
+            Button[] buttons = Engine.Objects()
                 .Where(go => go.name == name && go.activeInHierarchy && (parts.Length == 1 || HasAncestor(go.transform, parts[0])))
                 .Select(go => go.GetComponent<Button>())
-                .FirstOrDefault(b => b != null && b.enabled && b.interactable);
+                .Where(b => b != null && b.enabled && b.interactable).ToArray();
+            Button button = index < 0 ? buttons.LastOrDefault() : buttons.ElementAtOrDefault(index);
             if (button == null) return "no button " + path;
-            button.onClick.Invoke();
+            try { button.onClick.Invoke(); } catch (Exception e) { Engine.Errors.Add(e); } // Unity's event system logs a listener's exception
             return "clicked " + path;
         }
 
@@ -143,11 +149,28 @@ namespace BlackHole.Host
             foreach (BasePlayer hole in PlayerPool.GetPlayers())
             {
                 Vector3 p = hole.transform.position;
-                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "hole {0} \"{1}\" level {2} radius {3} score {4} at {5:0.0},{6:0.0}{7}",
-                    hole.name, hole.PlayerName, hole.HoleLevel, hole.HoleRadius, hole.Score, p.x, p.z, hole.IsDead ? " dead" : ""));
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "hole {0} \"{1}\" level {2} radius {3} score {4} speed {8:0.#} at {5:0.0},{6:0.0} skin {9}{7}",
+                    hole.name, hole.PlayerName, hole.HoleLevel, hole.HoleRadius, hole.Score, p.x, p.z, hole.IsDead ? " dead" : "", hole.MoveSpeed, hole.Skin.SkinId));
+            }
+            foreach (HoleSkin shown in Engine.Objects().Select(go => go.GetComponent<HoleSkin>()).Where(h => h != null && h.gameObject.activeInHierarchy && h.GetComponent<BasePlayer>() == null))
+            {
+                sb.AppendLine("display hole skin " + shown.SkinId);
             }
             var buildings = Engine.Objects().Select(go => go.GetComponent<BaseBuilding>()).Where(b => b != null).ToList();
             sb.AppendLine("buildings " + buildings.Count(b => b.gameObject.activeInHierarchy) + " of " + buildings.Count + " left, score sum " + BuildingPool.Sum);
+            foreach (GameObject go in Engine.Objects())
+            {
+                string kind = go.GetComponent<CarActor>() ? "car" : go.GetComponent<PersonActor>() ? "person" : go.GetComponent<DinosaurTrigger>() ? "dinosaur" : go.GetComponent<ShipTrigger>() ? "ship" : null;
+                if (kind == null) continue;
+                Vector3 p = go.transform.position;
+                string state = !go.activeInHierarchy ? "gone" : _lastFrame.TryGetValue(go.transform, out Vector3 last) && last != p ? "moving" : "stopped";
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} {1} at {2:0.0},{3:0.0} {4}", kind, go.name, p.x, p.z, state));
+            }
+            FollowCamera camera = SceneMgr.Instance.FollowCamera;
+            Vector3 c = camera.transform.position;
+            sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "camera at {0:0.0},{1:0.0},{2:0.0}{3}, trail dots {4}, arrows {5}", c.x, c.y, c.z, camera.IsGrey ? " grey" : "",
+                Engine.Objects().Count(go => go.activeInHierarchy && go.GetComponentInParent<AnimTrailPlayer>() != null && go.GetComponent<Image>() != null),
+                Engine.Objects().Count(go => go.activeInHierarchy && go.name == "Arrow(Clone)")));
             return sb.ToString().TrimEnd();
         }
 

@@ -1,7 +1,9 @@
 // The host's scene builder: engine scenes are not written, so each scene ("game" and every map scene of
 // ScenesConfig column 1) is laid out here as a plain scene holding the game's own components.
 using System;
+using System.Collections.Generic;
 using BlackHole;
+using DG.Tweening;
 using UnityEngine;
 
 namespace BlackHole.Host
@@ -63,6 +65,73 @@ namespace BlackHole.Host
                     Box(building, Pick(random, Cars), n++, x + Range(random, -9, 9), z + 9, 1.8f, 1.5f, 4f);
                 }
             }
+
+            if (scene != "game")
+            {
+                Movers(tools.transform, building, n, new Vector2(half.x + 2.5f, half.y + 2.5f));
+            }
+        }
+
+        // the moving things of a map scene: a road loop along the edge with two cars (each with a head sensor in front), a person
+        // walking across it (spawned again once the garbage volume below the ground removes it), dinosaurs (a fast one behind a
+        // slow one) and ships on looping paths in two corners, and the world-space canvas of the trails
+        private static void Movers(Transform tools, Transform building, int n, Vector2 edge)
+        {
+            var road = Child(tools, "Road", Vector3.zero);
+            var corners = new RoadInfo[4];
+            for (int i = 0; i < 4; i++)
+            {
+                corners[i] = Child(road, "RoadInfo" + i, new Vector3(i < 2 ? edge.x : -edge.x, 0, i % 3 == 0 ? -edge.y : edge.y)).gameObject.AddComponent<RoadInfo>();
+            }
+            for (int i = 0; i < 4; i++)
+            {
+                corners[i].nextRoads.Add(corners[(i + 1) % 4]);
+            }
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject car = Box(building, Cars[i], n++, edge.x - 30 * i, -edge.y, 1.8f, 1.5f, 4f);
+                car.transform.rotation = Quaternion.Euler(0, 90 * i, 0);
+                car.AddComponent<CarActor>().currentInfo = corners[3 * i];
+                car.AddComponent<CarTrigger>();
+                var head = Child(car.transform, "Head", new Vector3(0, 0.75f, 5)).gameObject;
+                head.AddComponent<BoxCollider>().isTrigger = true;
+                head.GetComponent<BoxCollider>().size = new Vector3(1, 1, 2);
+                head.AddComponent<Rigidbody>().isKinematic = true; // its own body: the sensor's contacts are not the car's
+                head.AddComponent<CarHeadTrigger>();
+            }
+
+            var spawner = new GameObject("PersonSpawnHolder").AddComponent<PersonSpawnHolder>();
+            spawner.prefabArray = new[] { Resources.Load<GameObject>("Prefabs/Person").GetComponent<PersonActor>() };
+            Child(spawner.transform, "Waypoint0", new Vector3(edge.x - 8, 0, 0));
+            Child(spawner.transform, "Waypoint1", new Vector3(edge.x + 1.5f, 0, 0));
+            var garbage = Child(Child(tools, "Ground", Vector3.zero), "HoleGarbageCollect", new Vector3(0, -2.5f, 0)).gameObject;
+            garbage.AddComponent<BoxCollider>().isTrigger = true;
+            garbage.GetComponent<BoxCollider>().size = new Vector3(4 * edge.x, 3, 4 * edge.y);
+            garbage.AddComponent<HoleGarbageCollect>().garbageNameSet = new List<string> { "Person" };
+
+            OnPaths<DinosaurAIManager>(tools, "DinosAIManager", "8001_Dino", new Vector3(22.5f - edge.x, 0, 22.5f - edge.y), new Vector3(3, 4, 6), 20, 60);
+            OnPaths<ShipAIManager>(tools, "ShipAIManager", "8002_Ship", new Vector3(edge.x - 22.5f, 0, edge.y - 22.5f), new Vector3(4, 3, 10), 60, 60);
+            Child(new GameObject("TrailCanvas", typeof(Canvas)).transform, "AnimTrailRoot", Vector3.zero).gameObject.AddComponent<AnimTrailRoot>();
+        }
+
+        private static void OnPaths<T>(Transform tools, string root, string name, Vector3 centre, Vector3 size, params float[] durations) where T : Component
+        {
+            var manager = Child(tools, root, centre);
+            var square = new[] { new Vector3(12, 0, -12), new Vector3(12, 0, 12), new Vector3(-12, 0, 12), new Vector3(-12, 0, -12) };
+            for (int i = 0; i < durations.Length; i++)
+            {
+                GameObject go = Box(manager, name.Substring(0, 4), i, centre.x + square[i].x, centre.z + square[i].z, Math.Min(size.x, size.z), size.y, Math.Max(size.x, size.z));
+                go.name = name + i;
+                var path = go.AddComponent<DOTweenPath>();
+                for (int k = 1; k <= 4; k++) path.wps.Add(centre + square[(i + k) % 4]);
+                path.duration = durations[i];
+                path.loops = -1;
+                path.easeType = Ease.Linear;
+                path.orientType = DG.Tweening.Plugins.Options.OrientType.ToPath;
+                if (typeof(T) == typeof(ShipAIManager)) go.AddComponent<ShipTrigger>();
+                else go.AddComponent<Animator>();
+            }
+            manager.gameObject.AddComponent<T>();
         }
 
         private static Vector2 HalfSize(string scene)
@@ -78,7 +147,7 @@ namespace BlackHole.Host
             }
         }
 
-        private static void Box(Transform parent, string key, int index, float x, float z, float size, float height, float length = 0)
+        private static GameObject Box(Transform parent, string key, int index, float x, float z, float size, float height, float length = 0)
         {
             var go = new GameObject(key + "_" + index);
             go.transform.SetParent(parent, false);
@@ -86,6 +155,7 @@ namespace BlackHole.Host
             var box = go.AddComponent<BoxCollider>();
             box.size = new Vector3(size, height, length > 0 ? length : size);
             box.center = new Vector3(0, height / 2, 0);
+            return go;
         }
 
         private static Transform Child(Transform parent, string name, Vector3 position)

@@ -19,6 +19,7 @@ namespace SoulEngine
                     DontDestroyOnLoad(root.gameObject);
                     var canvas = new GameObject("UiCanvas", typeof(RectTransform));
                     canvas.transform.SetParent(root.transform, false);
+                    canvas.GetComponent<RectTransform>().sizeDelta = UI.UiManager.FixedSize;
                     root.UiCanvas = canvas.AddComponent<UiCanvas>();
                     root.UiCanvas.Canvas = canvas.AddComponent<Canvas>();
                 }

@@ -229,6 +229,7 @@ namespace UnityEngine
             if (t == typeof(bool)) return bool.Parse(s);
             if (t.IsEnum) return Enum.Parse(t, s, true);
             if (t.IsPrimitive) return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+            if (typeof(Object).IsAssignableFrom(t) && !s.StartsWith("@")) return Resources.Load(s, t); // art: a blank placeholder named after its path
             float[] v = s.StartsWith("@") || s.StartsWith("#") ? null : s.Split('|').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
             if (t == typeof(Vector2)) return new Vector2(v[0], v[1]);
             if (t == typeof(Vector3)) return new Vector3(v[0], v[1], v[2]);

@@ -254,7 +254,7 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static void Kill(this Tween t, bool complete = false) => t.DoKill(complete);
+        public static void Kill(this Tween t, bool complete = false) => t?.DoKill(complete); // DOTween ignores a null tween
         public static T Play<T>(this T t) where T : Tween
         {
             if (!t.killed && !t.complete) t.playing = true;

@@ -28,6 +28,7 @@ namespace BlackHole
             _ = WechatAdsManager.Instance;
             new GameObject("ScreenAdapter").AddComponent<ScreenAdapter>();
             DontDestroyOnLoad(Instantiate(Resources.Load<GameObject>("Prefabs/SceneMgr")));
+            UISettingPanel.SetGraphicLevel(HoleDataMgr.UserData.setting.GraphicLevel);
 
             PanelRoot.TipsPanel.NewChildPanel<UiTipsPanel>("UI/UiTips/UiTipsPanel");
             PanelRoot.PopPanel.NewChildPanel<UiLoadingPanel>("UI/UiLoading/UiLoadingPanel").Hide();

@@ -548,6 +548,7 @@ public class UiAwardPanel : UiPanel
         base.Hide();
         base.CancelInvoke();
         BlackHole.HoleDataMgr.UserData.CurSkin = skinId;
+        BlackHole.CommonData.IsTryUsingSkin = false; // the spun skin is worn (a trial from the match would stay on)
         PanelRoot.WinPanel.GetChildPanel<BlackHole.UiMenuPanel>().Show();
     }
 

@@ -217,6 +217,7 @@ public class UiSkinPanel : UiPanel
                     break;
                 }
             }
+            if (item == null) return; // the menu's free-skin ad: no tile on trial (UiMenuMediator.TryUsingAdsCallBack takes it)
             if (trySkinList != null && trySkinList.Count > 0)
             {
                 foreach (var item1 in trySkinList)

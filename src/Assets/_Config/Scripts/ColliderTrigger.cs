@@ -40,6 +40,11 @@ namespace BlackHole
                 building.Set(_onEat, _owner.gameObject.layer);
                 body.isKinematic = false;
                 body.useGravity = true;
+                var path = other.GetComponent<DG.Tweening.DOTweenPath>();
+                if (path != null)
+                {
+                    path.DOPause();
+                }
             }
         }
     }

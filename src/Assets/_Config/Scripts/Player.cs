@@ -20,6 +20,7 @@ namespace BlackHole
         public void SetCamera(FollowCamera followCamera)
         {
             followCamera.SetTarget(this);
+            transform.GetChildByName("Camera").gameObject.SetActive(true);
         }
 
         protected override void UpLevel()

@@ -35,6 +35,7 @@ namespace BlackHole
 
         public void ShowTryPlayMap(int mapid)
         {
+            mapId = mapid;
             Tr_TryMap.HideAllChild();
             Transform level = Tr_TryMap.Find(mapid.ToString());
             Debug.Log(mapid + "  === ShowTryPlayMap");
@@ -66,7 +67,8 @@ namespace BlackHole
         {
             Debug.Log(" AdsDone ====  " + name);
             CloseImmediate(false);
-            EventControl.Dispatch(this, "ChooseLevel", mapId, true);
+            HoleDataMgr.UserData.AddCity(mapId, false, false);
+            EventControl.Dispatch(this, "ChooseLevel", mapId);
         }
 
         protected override void OnDestroy()

@@ -147,6 +147,7 @@ namespace BlackHole
             EventControl.AddListener<bool>(this, "NewSkinTag", ClearNewSkinTag);
             EventControl.AddListener<int>(this, "AddCoin", Mediator.CoinFlyEffect);
             EventControl.AddListener(this, "GotoGame", GotoGame);
+            EventControl.AddListener(this, "CoinUpdate", UserCoinUpdate);
 
             var panel1 = ParentPanel.NewChildPanel<UiUpLevelPanel>("UI/UiTips/UiUpLevelPanel");
             panel1.Hide();
@@ -154,6 +155,7 @@ namespace BlackHole
             panel2.Hide();
             var panel3 = ParentPanel.NewChildPanel<UiMapsPanel>("UI/UIMapPanel/UiMapsPanel");
             panel3.Hide();
+            NewChildPanel<UiHoleAdsPanel>("UI/UiMenu/SecondPanel/UiHoleAdsPanel").Hide();
             SoundManager.PlayBgSound();
 
             if (HoleDataMgr.UserData.PlayGameCount > 1) {
@@ -490,6 +492,7 @@ namespace BlackHole
             }
             var sceneIndex = ConfigMgr.ScenesConfig[index.ToString()][1];
             CommonData.SceneName = sceneIndex;
+            BuildingPool.Sum = 0;
             var p = PanelRoot.PopPanel.NewChildPanel<UiLoadingPanel>("UI/UiLoading/UiLoadingPanel");
             p.Set(index, CommonData.GameMode, 2.0f, () =>
                 
@@ -529,6 +532,7 @@ namespace BlackHole
             if (HoleDataMgr.UnLockMap())
             {
                 Log.Error("UserUpLevel");
+                HoleDataMgr.UserData.CityList.FindAll(c => c.isNew).ForEach(c => { c.isNew = false; EventControl.Dispatch(this, "Map_Unlock", c.id); });
             }
             else if (isShowUpLevel)
             {
@@ -541,6 +545,7 @@ namespace BlackHole
   
             {
                 Log.Error("2222");
+                NewChildPanel<UiHoleAdsPanel>("UI/UiMenu/SecondPanel/UiHoleAdsPanel").Show();
             }
             else
             {
@@ -548,6 +553,7 @@ namespace BlackHole
                     && HoleDataMgr.UserData.PlayGameCount > 3 && Mediator.isShowOnlineAward)
                 {
                     Log.Error("3333");
+                    NewChildPanel<UiOlineAwardPanel>("UI/UiMenu/SecondPanel/UiOlineAwardPanel").Show();
                 }
                 else if (HoleDataMgr.UserData.PlayGameCount > 0 && CommonData.ResultBackToMain)
                 {
@@ -612,7 +618,7 @@ namespace BlackHole
                 var adsTexture = WechatAdsManager.Instance.GetAdsTexture();
                 if (adsTexture != null) {
                     Btn_Link.gameObject.SetActive(HoleDataMgr.UserData.IsExistLinkReward);
-                    Btn_Link.GetComponentInChildren<RawImage>().texture = adsTexture;
+                    Btn_Link.GetComponentInChildren<RawImage>(true).texture = adsTexture;
                 }
                 else {
                     Log.Warning("------------------------ WX Texture Is Null");

@@ -337,6 +337,7 @@ public class AdsManager : Singleton<AdsManager>
         adsItems.Add(kaijugoumaijiasu);
         adsItems.Add(guanggaojiasu);
         adsItems.Add(mainskin);
+        adsItems.Add(mainRenwu);
         isRemoveAds = PlayerPrefs.GetString(RemoveAdsKey, string.Empty) == GetToday();
 
     }
@@ -404,7 +405,7 @@ public class AdsManager : Singleton<AdsManager>
 
     public void AdsCallback(string name, string type)
     {
-        if (name == removeAdsAds.Name)
+        if (name.Split('|')[0] == removeAdsAds.Name)
         {
             isRemoveAds = true;
             PlayerPrefs.SetString(RemoveAdsKey, GetToday());

@@ -30,6 +30,7 @@ namespace BlackHole
         {
             base.Awake();
             UiMenuPanel = (UiMenuPanel)Panel;
+            EventControl.AddListener<string, bool>(this, "mianfeipifu", TryUsingAdsCallBack);
 			TimerCount();
             InvokeRepeating("TimerCount", 1f, 1f);
         }

@@ -307,6 +307,7 @@ namespace BlackHole
             CloseImmediate(false);
             CommonData.ResultBackToMain = false;
             CommonData.ClickDoubleAward = false;
+            BuildingPool.Sum = 0;
             SceneManager.LoadScene(CommonData.SceneName);
             PanelRoot.PopPanel.GetChildPanel<UiLoadingPanel>().Set(HoleDataMgr.UserData.CurMapId, CommonData.GameMode, 2f, () =>
             {

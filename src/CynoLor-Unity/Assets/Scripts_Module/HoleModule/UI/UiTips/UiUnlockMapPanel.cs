@@ -52,14 +52,14 @@ public class UiUnlockMapPanel : UiPanel {
         base.BtnClick(btn);
         if (btn.name == "Btn_Close" || btn.name == "Btn_Bg0")
         {
-            Close(false);
+            Hide();
             if (callback != null)
                 callback();
         }
         if (btn.name == "Btn_Unlock")
         {
             HoleDataMgr.UserData.CurMapId = index;
-            Close(false);
+            Hide();
             SoulEngine.EventControl.Dispatch(this, "ChooseLevel", HoleDataMgr.UserData.CurMapId);
         }
     }

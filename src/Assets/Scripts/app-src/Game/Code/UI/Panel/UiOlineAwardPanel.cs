@@ -143,6 +143,8 @@ public class UiOlineAwardPanel : UiPanel{
                 }
                 if (rwCfg[0] == "1")
                 {
+                    HoleDataMgr.UserData.CurrRwCompletion[0] = Array.FindAll(HoleDataMgr.UserData.CurrRwLevelsOver, s => s == 3).Length - (HoleDataMgr.UserData.CurrRwLevelsOver[0] == 3 ? 1 : 0);
+                    if (HoleDataMgr.UserData.CurrRwCompletion[0] >= int.Parse(rwCfg[8]) && HoleDataMgr.UserData.CurrRwLevelsOver[0] != 3) HoleDataMgr.UserData.CurrRwLevelsOver[0] = 2;
                     Debug.LogError("HoleDataMgr.UserData.CurrRwCompletion[0]:" + HoleDataMgr.UserData.CurrRwCompletion[0]);
                     Items[i].Find("LabName").GetComponent<Text>().text =
                         string.Format(rwCfg[1], HoleDataMgr.UserData.CurrRwCompletion[0]);
@@ -168,7 +170,7 @@ public class UiOlineAwardPanel : UiPanel{
                     images[2].material = greyMat;
                     texts[2].color = "868686".ConvertToColor();
                     buttons[2].enabled = false;
-                    return;
+                    continue;
                 }
                 else
                 {
