@@ -46,7 +46,7 @@ namespace BlackHole.Tests
             using (var game = new Game())
             {
                 game.Play();
-                Save(game, json => json.Replace("\"CityList\":[", "\"CityList\":[{\"id\":1,\"isBuy\":true,\"isNew\":false},"));
+                game.Save(game.Saved().ToJsonString().Replace("\"CityList\":[", "\"CityList\":[{\"id\":1,\"isBuy\":true,\"isNew\":false},"));
                 string output = game.Play("open UiMapPanel UI/UiMenu/SecondPanel/UiMapPanel", "ui",
                     "click Btn_right", "click Btn_right", "click Btn_right", "click Btn_right", "click Btn_Close", "wait 3", "world", "ui");
                 Assert.Equal(2, Regex.Matches(output, "LabDesc: Best Score：0").Count);
@@ -71,12 +71,6 @@ namespace BlackHole.Tests
             }
         }
 
-        private static void Save(Game game, Func<string, string> edit)
-        {
-            string path = Path.Combine(game.DataPath, "HoleData.txt");
-            string json = Encoding.UTF8.GetString(Convert.FromBase64String(File.ReadAllText(path)));
-            File.WriteAllText(path, Convert.ToBase64String(Encoding.UTF8.GetBytes(edit(json))));
-        }
     }
 
     /// <summary>Panels opened with their callers' arguments, the menu's offer branches, the ads' rules.</summary>
@@ -96,8 +90,7 @@ namespace BlackHole.Tests
 
         private static UserData Boot()
         {
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "blackhole-" + Guid.NewGuid().ToString("N")));
-            Host.Boot();
+            new Game().Boot();
             return HoleDataMgr.UserData;
         }
 

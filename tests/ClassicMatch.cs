@@ -27,11 +27,10 @@ namespace BlackHole.Tests
                 Assert.Contains("Lab_Coin: 0", menu);
                 Assert.Contains("[Btn_Start]", menu);
 
-                string path = Path.Combine(game.DataPath, "HoleData.txt");
-                string json = Encoding.UTF8.GetString(Convert.FromBase64String(File.ReadAllText(path)));
-                Assert.Contains("\"Level\":1", json);
-                json = json.Replace("\"CurCoin\":0", "\"CurCoin\":120");
-                File.WriteAllText(path, Convert.ToBase64String(Encoding.UTF8.GetBytes(json)));
+                var save = game.Saved();
+                Assert.Equal(1, (int)save["Level"]);
+                save["CurCoin"] = 120;
+                game.Save(save.ToJsonString());
 
                 Assert.Contains("Lab_Coin: 120", game.Play("ui"));
             }

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Text.Json.Nodes;
 
 namespace BlackHole.Tests
 {
@@ -8,6 +10,29 @@ namespace BlackHole.Tests
     public sealed class Game : IDisposable
     {
         public readonly string DataPath = Path.Combine(Path.GetTempPath(), "blackhole-" + Guid.NewGuid().ToString("N"));
+
+        private string SavePath => Path.Combine(DataPath, "HoleData.txt");
+
+        /// <summary>Writes the save the game starts from: UserData's JSON, in Base64 as HoleDataMgr keeps it.</summary>
+        public Game Save(string json)
+        {
+            Directory.CreateDirectory(DataPath);
+            File.WriteAllText(SavePath, Convert.ToBase64String(Encoding.UTF8.GetBytes(json)));
+            return this;
+        }
+
+        /// <summary>The save as the game left it.</summary>
+        public JsonNode Saved()
+        {
+            return JsonNode.Parse(Convert.FromBase64String(File.ReadAllText(SavePath)));
+        }
+
+        /// <summary>Boots the game in the test's own process on this save folder (tests of the "in-process" collection).</summary>
+        public void Boot()
+        {
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
+            BlackHole.Host.Host.Boot();
+        }
 
         /// <summary>Starts the host on this game's save folder, runs the commands and returns what it printed.</summary>
         public string Play(params string[] commands)

@@ -20,15 +20,7 @@ namespace BlackHole.Tests
         // a player whose save holds these JSON members, the rest new
         private static Game Player(string fields)
         {
-            var game = new Game();
-            Directory.CreateDirectory(game.DataPath);
-            File.WriteAllText(Path.Combine(game.DataPath, "HoleData.txt"), Convert.ToBase64String(Encoding.UTF8.GetBytes("{" + fields + "}")));
-            return game;
-        }
-
-        private static JsonNode Saved(Game game)
-        {
-            return JsonNode.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(File.ReadAllText(Path.Combine(game.DataPath, "HoleData.txt")))));
+            return new Game().Save("{" + fields + "}");
         }
 
         private static string[] Steps(string output)
@@ -73,8 +65,8 @@ namespace BlackHole.Tests
                 Assert.Contains("今日无限加速(2/4)", Ui(output, 0));
                 Assert.Contains("今日无限加速(4/4)", Ui(output, 1));
                 Assert.Contains("Lab_get0: Received", Ui(output, 2));
-                Assert.True((bool)Saved(game)["WuXianJiaSu"]);
-                Assert.Equal(3, (int)Saved(game)["speedUpPropsNum"]);
+                Assert.True((bool)game.Saved()["WuXianJiaSu"]);
+                Assert.Equal(3, (int)game.Saved()["speedUpPropsNum"]);
             }
         }
 
@@ -86,7 +78,7 @@ namespace BlackHole.Tests
                 string world = Steps(game.Play("click Btn_get4", "wait 6", "world")).Last();
                 Assert.Contains("scene City", world);
                 Assert.Single(Regex.Matches(world, "^hole ", RegexOptions.Multiline)); // single mode: no robots
-                Assert.Equal(1, (int)Saved(game)["CurrRwCompletion"][2]);
+                Assert.Equal(1, (int)game.Saved()["CurrRwCompletion"][2]);
             }
         }
 
@@ -102,9 +94,9 @@ namespace BlackHole.Tests
                 Assert.Contains("Lab_NextLevel: Bronze 2★", Ui(output, 1));
                 Assert.Contains("LabName: 玩1局经典模式", Ui(output, 2));
                 Assert.Contains("Lab_get4: Claim", Ui(output, 2));
-                Assert.Equal(2, (int)Saved(game)["Level"]);
-                Assert.Equal(15 + exp - 20, (int)Saved(game)["CurExp"]);
-                Assert.Equal(1, (int)Saved(game)["CurrRwCompletion"][3]); // one speed-up used
+                Assert.Equal(2, (int)game.Saved()["Level"]);
+                Assert.Equal(15 + exp - 20, (int)game.Saved()["CurExp"]);
+                Assert.Equal(1, (int)game.Saved()["CurrRwCompletion"][3]); // one speed-up used
             }
         }
 
@@ -118,7 +110,7 @@ namespace BlackHole.Tests
                     Assert.Contains("Lab_unlock: " + label, Ui(output, 0));
                 Assert.Contains("Lab_Map: Jurassic Park", Ui(output, 1));
                 Assert.Contains("scene Jurassic", output);
-                Assert.Equal(2, (int)Saved(game)["CurMapId"]);
+                Assert.Equal(2, (int)game.Saved()["CurMapId"]);
             }
         }
 
@@ -144,20 +136,24 @@ namespace BlackHole.Tests
                 int tried = int.Parse(Regex.Match(output, "clicked Btn_bg(\\d)").Groups[1].Value);
                 Assert.Equal(3, Regex.Matches(output, "no button Btn_bg").Count);
                 Assert.Contains("scene " + new[] { "", "Haidao", "", "Changan", "Christmas", "Candyworld" }[tried], output);
-                Assert.Equal(tried, (int)Saved(game)["tryMapId"]);
+                Assert.Equal(tried, (int)game.Saved()["tryMapId"]);
             }
         }
 
         /// <summary>Settings and the level badge, read from the game's objects in this process.</summary>
         [Collection("in-process")]
-        public class InProcess
+        public class InProcess : IDisposable
         {
-            private readonly string folder = Path.Combine(Path.GetTempPath(), "blackhole-" + Guid.NewGuid().ToString("N"));
+            private readonly Game game = new Game();
+
+            public void Dispose()
+            {
+                game.Dispose();
+            }
 
             private UiMenuPanel Boot()
             {
-                Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
-                GameHost.Boot();
+                game.Boot();
                 return PanelRoot.WinPanel.GetChildPanel<UiMenuPanel>();
             }
 
@@ -182,7 +178,6 @@ namespace BlackHole.Tests
                 Assert.False(UnitySingleton<SSoundManager>.Instance.LoopAudioSourc.isPlaying);
                 GameHost.Run("click Btn_Setting");
                 Assert.False(menu.GetChildPanel<UISettingPanel>().Obj_shake.activeSelf);
-                Directory.Delete(folder, true);
             }
 
             [Fact]
@@ -202,7 +197,6 @@ namespace BlackHole.Tests
                     Assert.Single(badges.Find("3").Cast<Transform>(), t => t.gameObject.activeSelf); // gold, 1 star
                     Assert.Equal(0.05f, bar.fillAmount, 3);
                 }
-                Directory.Delete(folder, true);
             }
         }
     }

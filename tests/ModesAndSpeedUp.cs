@@ -14,18 +14,8 @@ namespace BlackHole.Tests
         // a returning player's save (3 games played, 300 coins) with the given fields
         private static Game Returning(string fields = "", string played = "3")
         {
-            var game = new Game();
-            Directory.CreateDirectory(game.DataPath);
-            Write(game.DataPath, "{\"PlayGameCount\":" + played + ",\"CurCoin\":300" + fields + "}");
-            return game;
+            return new Game().Save("{\"PlayGameCount\":" + played + ",\"CurCoin\":300" + fields + "}");
         }
-
-        internal static void Write(string folder, string json)
-        {
-            File.WriteAllText(Path.Combine(folder, "HoleData.txt"), Convert.ToBase64String(Encoding.UTF8.GetBytes(json)));
-        }
-
-        private static JsonNode Saved(Game game) => JsonNode.Parse(Convert.FromBase64String(File.ReadAllText(Path.Combine(game.DataPath, "HoleData.txt"))));
 
         private static readonly string[] StartWithOffers = { "click Btn_Start", "wait 4", "click Btn_StartSpeedUpClose", "click Btn_Continue", "wait 6" };
 
@@ -40,7 +30,7 @@ namespace BlackHole.Tests
                 Assert.Contains("Lab_Content: 能量不足！", output);
                 Assert.Contains("Lab_num: 9", output); // 1 + 5 bought, 2 from the ad, 1 from the start offer
                 Assert.Matches("hole Player .* speed 22 ", output);
-                Assert.Equal(8, (int)Saved(game)["speedUpPropsNum"]);
+                Assert.Equal(8, (int)game.Saved()["speedUpPropsNum"]);
             }
         }
 
@@ -54,7 +44,7 @@ namespace BlackHole.Tests
                 string output = game.Play(StartWithOffers.Concat(new[] { "wait 56", "click Btn_SpeedUp", "wait 2", "world" }).ToArray());
                 Assert.Contains("[umeng] " + analytics, output);
                 Assert.Matches("hole Player .* speed 22 ", output);
-                Assert.Equal(propsLeft, (int)Saved(game)["speedUpPropsNum"]);
+                Assert.Equal(propsLeft, (int)game.Saved()["speedUpPropsNum"]);
             }
         }
 
@@ -76,8 +66,8 @@ namespace BlackHole.Tests
                 Assert.True(score > 0 && progress < 20);
                 Assert.Contains("Lab_Progress: " + progress + "%", output.Substring(output.LastIndexOf("> ui")));
                 Assert.Contains("Lab_Reward: +15", output); // below 20 %: the first tier, 10 coins ×1.5
-                Assert.Equal(progress, (double)Saved(game)["MaxProgresses"][0], 2);
-                Assert.Equal(1, (int)Saved(game)["personalFreeCount"]);
+                Assert.Equal(progress, (double)game.Saved()["MaxProgresses"][0], 2);
+                Assert.Equal(1, (int)game.Saved()["personalFreeCount"]);
             }
         }
 
@@ -90,9 +80,9 @@ namespace BlackHole.Tests
                 Assert.Contains("Lab_Content: Unlock Third", locked);
                 Assert.DoesNotContain("<UiModelChoosePanel>", locked);
 
-                Write(game.DataPath, "{\"PlayGameCount\":3}");
+                game.Save("{\"PlayGameCount\":3}");
                 Assert.Contains("Lab_Mode: Solo", game.Play("click Btn_Mode", "wait 1", "click Btn_Tr3", "wait 1", "ui"));
-                Assert.Equal(3, (int)Saved(game)["GameModel"]);
+                Assert.Equal(3, (int)game.Saved()["GameModel"]);
 
                 Assert.Contains("Lab_Progress: ", game.Play(StartWithOffers.Concat(new[] { "ui" }).ToArray())); // only single shows the progress bar
             }
@@ -108,8 +98,8 @@ namespace BlackHole.Tests
                 Assert.Contains("Lab_remainDes3: Remain Challenge：0", output);
                 Assert.Contains("[umeng] success_trymode", output);
                 Assert.Contains("Lab_Mode: Champion", output.Substring(output.LastIndexOf("> ui")));
-                Assert.True((bool)Saved(game)["watchChallengeAds"]);
-                Assert.Equal(2, (int)Saved(game)["GameModel"]);
+                Assert.True((bool)game.Saved()["watchChallengeAds"]);
+                Assert.Equal(2, (int)game.Saved()["GameModel"]);
             }
         }
     }
@@ -118,19 +108,16 @@ namespace BlackHole.Tests
     [Collection("in-process")]
     public class ModesAndSpeedUpInProcess : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "blackhole-" + Guid.NewGuid().ToString("N"));
+        private readonly Game game = new Game();
 
         private void Boot(string json)
         {
-            Directory.CreateDirectory(folder);
-            ModesAndSpeedUp.Write(folder, json);
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
-            Host.Host.Boot();
+            game.Save(json).Boot();
         }
 
         public void Dispose()
         {
-            Directory.Delete(folder, true);
+            game.Dispose();
         }
 
         private static string Run(params string[] commands)

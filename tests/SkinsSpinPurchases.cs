@@ -18,32 +18,25 @@ namespace BlackHole.Tests
         // a player past the first game with the given save fields; `kept` is what the game saved
         private string Play(string fields, params string[] commands)
         {
-            using (var game = new Game())
+            using (var game = Returning(fields))
             {
-                string path = Save(game.DataPath, fields);
                 string output = game.Play(commands);
-                kept = JsonUtility.FromJson<UserData>(Encoding.UTF8.GetString(Convert.FromBase64String(File.ReadAllText(path))));
+                kept = JsonUtility.FromJson<UserData>(game.Saved().ToJsonString());
                 return output;
             }
         }
 
-        private static string Save(string folder, string fields)
+        private static Game Returning(string fields)
         {
-            Directory.CreateDirectory(folder);
-            string path = Path.Combine(folder, "HoleData.txt");
-            string json = "{" + fields + (fields.Contains("PlayGameCount") ? "" : (fields == "" ? "" : ",") + "\"PlayGameCount\":1") + "}";
-            File.WriteAllText(path, Convert.ToBase64String(Encoding.UTF8.GetBytes(json)));
-            return path;
+            return new Game().Save("{" + fields + (fields.Contains("PlayGameCount") ? "" : (fields == "" ? "" : ",") + "\"PlayGameCount\":1") + "}");
         }
 
         // boots the game in this process on a fresh save folder with the given fields
-        private static string Boot(string fields)
+        private static Game Boot(string fields)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "blackhole-" + Guid.NewGuid().ToString("N"));
-            Save(folder, fields);
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
-            Host.Host.Boot();
-            return folder;
+            Game game = Returning(fields);
+            game.Boot();
+            return game;
         }
 
         private static string After(string output, string command) => output.Substring(output.LastIndexOf("> " + command));
@@ -153,7 +146,7 @@ namespace BlackHole.Tests
         [Fact]
         public void PurchasesStayUnpaidUntilTheStoreConfirmsThenVipAndCoinPackNoticesQueue()
         {
-            string folder = Boot("\"CurCoin\":10");
+            Game game = Boot("\"CurCoin\":10");
             foreach (string line in new[] { "click Btn_VipBuy", "click Btn_Buy", "open UiActiveBuyPanel UI/UiMenu/SecondPanel/UiActiveBuyPanel", "click Btn_Buy", "wait 1" }) Host.Host.Run(line);
             UserData data = HoleDataMgr.UserData;
             Assert.False(data.buyVip);
@@ -175,13 +168,13 @@ namespace BlackHole.Tests
             Assert.True(data.buyVip);
             Assert.Equal(new[] { 0, 24, 22 }, data.SkinList);
             Assert.Equal("", Host.Host.Errors());
-            Directory.Delete(folder, true);
+            game.Dispose();
         }
 
         [Fact]
         public void ConditionLockedSkinTipShowsTheConditionAndTheProgress()
         {
-            string folder = Boot("\"KillMaxCount\":3");
+            Game game = Boot("\"KillMaxCount\":3");
             var tips = PanelRoot.WinPanel.NewChildPanel<UiSkinTipsPanel>("UI/UiMenu/SecondPanel/UiSkinTipsPanel");
             tips.ShowSkinTips(tips.transform, "8");
             Assert.Equal("连续登录3天解锁", tips.LabContent.text);
@@ -191,7 +184,7 @@ namespace BlackHole.Tests
             tips.ShowSkinTips(tips.transform, "16");
             Assert.Contains("最高分：3", tips.LabCurProgress.text);
             Assert.Contains("<UiSkinTipsPanel>", Host.Host.Run("ui"));
-            Directory.Delete(folder, true);
+            game.Dispose();
         }
     }
 }

@@ -34,8 +34,7 @@ namespace BlackHole.Tests
         {
             using (var game = new Game())
             {
-                Directory.CreateDirectory(game.DataPath);
-                WorldInProcess.Save(game.DataPath, "{\"CurSkin\":23,\"SkinList\":[0,23],\"GameModel\":3}");
+                game.Save("{\"CurSkin\":23,\"SkinList\":[0,23],\"GameModel\":3}");
                 string world = game.Play("click Btn_Start", "wait 6", "touch 0 200", "wait 2", "world");
                 Assert.Contains("skin 23", world);
                 Assert.True(int.Parse(Regex.Match(world, "trail dots (\\d+)").Groups[1].Value) > 10);
@@ -52,19 +51,10 @@ namespace BlackHole.Tests
     [Collection("in-process")]
     public class WorldInProcess
     {
-        public static void Save(string folder, string json)
-        {
-            File.WriteAllText(Path.Combine(folder, "HoleData.txt"), Convert.ToBase64String(Encoding.UTF8.GetBytes(json)));
-        }
-
         // a first game, single mode (no robots) unless the save says otherwise; the match is on after 6 s
         private static Player Start(string json = "{\"GameModel\":3}")
         {
-            string folder = Path.Combine(Path.GetTempPath(), "blackhole-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            Save(folder, json);
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
-            Host.Boot();
+            new Game().Save(json).Boot();
             Wait(0);
             Host.Run("click Btn_Start");
             Wait(6);
