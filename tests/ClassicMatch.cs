@@ -10,11 +10,12 @@ namespace BlackHole.Tests
     /// <summary>The start, a classic match and its settlement, played through the host.</summary>
     public class ClassicMatch
     {
-        // start, steer, take the first game's speed-up guide at 35 s, let the 90 s timer run out
+        // start, steer the hole along a widening spiral, take the first game's speed-up guide at 35 s, let the 90 s timer run out
         private static readonly string[] Match =
         {
-            "click Btn_Start", "wait 6", "world", "touch 200 -100", "wait 30", "touch -200 100", "wait 30", "world",
-            "click Btn_SpeedUp", "wait 40", "ui",
+            "click Btn_Start", "wait 6", "world", "touch 200 0", "wait 2", "touch 0 -200", "wait 2", "touch -200 0", "wait 4",
+            "touch 0 200", "wait 4", "touch 200 0", "wait 6", "touch 0 -200", "wait 6", "touch -200 0", "wait 8", "touch 0 200", "wait 8",
+            "world", "release", "wait 20", "click Btn_SpeedUp", "wait 40", "ui",
         };
 
         [Fact]
