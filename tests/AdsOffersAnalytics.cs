@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 using System.Text.RegularExpressions;
 using SoulEngine.UI;
 using UnityEngine;
@@ -52,7 +51,7 @@ namespace BlackHole.Tests
                 Assert.Equal(2, Regex.Matches(output, "LabDesc: Best Score：0").Count);
                 Assert.Contains("LabDesc: Games played(0/3)", output);
                 Assert.Contains("scene Haidao", output);
-                Assert.Matches("> ui\\s+<WinPanel>\\s+<UiMenuPanel>", output.Substring(output.LastIndexOf("> world")));
+                Assert.Matches("> ui\\s+<WinPanel>\\s+<UiMenuPanel>", Game.After(output, "world"));
             }
         }
 

@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -46,11 +43,11 @@ namespace BlackHole.Tests
                 string[] worlds = Regex.Split(output, "> world").Skip(1).ToArray();
                 Assert.Contains("scene City", worlds[0]);
                 Assert.Equal(7, Regex.Matches(worlds[0], "^hole ", RegexOptions.Multiline).Count);
-                Assert.True(Score(worlds[1], "Player") > 0);
+                Assert.True(Game.Score(worlds[1], "Player") > 0);
                 Assert.True(Left(worlds[1]) < Left(worlds[0]));
                 Assert.Matches("hole Robot:\\d \"[^\"]+\" level ([2-9]|1\\d)", worlds[1]);
 
-                string settlement = output.Substring(output.LastIndexOf("> ui"));
+                string settlement = Game.After(output, "ui");
                 Assert.Contains("<UiSettlementPanel>", settlement);
                 int[] board = Regex.Matches(settlement, "LabScore: (\\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
                 Assert.Equal(7, board.Length);
@@ -66,17 +63,12 @@ namespace BlackHole.Tests
                 string output = game.Play(Match.Concat(new[] { "wait 5", "click Btn_Continue", "wait 5", "click Btn_Close", "wait 1", "ui" }).ToArray());
                 int reward = int.Parse(Regex.Match(output, "Lab_Glod: \\+(\\d+)").Groups[1].Value);
                 Assert.True(reward > 0);
-                string menu = output.Substring(output.LastIndexOf("> ui"));
+                string menu = Game.After(output, "ui");
                 Assert.Contains("<UiMenuPanel>", menu);
                 Assert.Contains("Lab_Coin: " + reward, menu);
 
                 Assert.Contains("Lab_Coin: " + reward, game.Play("ui"));
             }
-        }
-
-        private static int Score(string world, string hole)
-        {
-            return int.Parse(Regex.Match(world, "hole " + hole + " .* score (\\d+)").Groups[1].Value);
         }
 
         private static int Left(string world)

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 
 namespace BlackHole.Tests
 {
@@ -55,6 +56,18 @@ namespace BlackHole.Tests
                 if (host.ExitCode != 0 || output.Contains("\nerror: ")) throw new Exception("the game failed:\n" + output);
                 return output;
             }
+        }
+
+        /// <summary>What the host printed from the last time it was given this command on.</summary>
+        public static string After(string output, string command)
+        {
+            return output.Substring(output.LastIndexOf("> " + command));
+        }
+
+        /// <summary>The score of a hole in a `world` dump.</summary>
+        public static int Score(string world, string hole)
+        {
+            return int.Parse(Regex.Match(world, "hole " + hole + " .* score (\\d+)").Groups[1].Value);
         }
 
         public void Dispose()

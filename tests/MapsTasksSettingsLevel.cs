@@ -1,8 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Text;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using SoulEngine;
 using SoulEngine.UI;

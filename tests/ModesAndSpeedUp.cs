@@ -1,8 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Text;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -60,11 +57,11 @@ namespace BlackHole.Tests
                 Assert.Contains("<UiResurrectPanel>", output);
                 Assert.Contains("Lab_DownTime: <size=50>00:09</size>", output);
 
-                int score = int.Parse(Regex.Match(worlds[1], "hole Player .* score (\\d+)").Groups[1].Value);
+                int score = Game.Score(worlds[1], "Player");
                 int sum = int.Parse(Regex.Match(worlds[1], "score sum (\\d+)").Groups[1].Value);
                 double progress = Math.Floor(score * 10000f / sum) / 100;
                 Assert.True(score > 0 && progress < 20);
-                Assert.Contains("Lab_Progress: " + progress + "%", output.Substring(output.LastIndexOf("> ui")));
+                Assert.Contains("Lab_Progress: " + progress + "%", Game.After(output, "ui"));
                 Assert.Contains("Lab_Reward: +15", output); // below 20 %: the first tier, 10 coins ×1.5
                 Assert.Equal(progress, (double)game.Saved()["MaxProgresses"][0], 2);
                 Assert.Equal(1, (int)game.Saved()["personalFreeCount"]);
@@ -97,7 +94,7 @@ namespace BlackHole.Tests
                 Assert.Contains("> ui\n<WinPanel>\n  <UiModelChoosePanel>", output); // Btn_Tr3 chose nothing
                 Assert.Contains("Lab_remainDes3: Remain Challenge：0", output);
                 Assert.Contains("[umeng] success_trymode", output);
-                Assert.Contains("Lab_Mode: Champion", output.Substring(output.LastIndexOf("> ui")));
+                Assert.Contains("Lab_Mode: Champion", Game.After(output, "ui"));
                 Assert.True((bool)game.Saved()["watchChallengeAds"]);
                 Assert.Equal(2, (int)game.Saved()["GameModel"]);
             }

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using SoulEngine.UI;
 using UnityEngine;
@@ -39,8 +37,6 @@ namespace BlackHole.Tests
             return game;
         }
 
-        private static string After(string output, string command) => output.Substring(output.LastIndexOf("> " + command));
-
         private static int[] Skins(string output, string hole) =>
             Regex.Matches(output, "^" + hole + " .*skin (\\d+)", RegexOptions.Multiline).Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 
@@ -65,7 +61,7 @@ namespace BlackHole.Tests
         {
             string output = Play("\"SkinList\":[0,3,24],\"CurSkin\":24", "click Btn_skinAds", "ui", "click Btn_skinright", "wait 0.1", "world",
                 "click Btn_skinright", "wait 0.1", "world", "click Btn_skinleft", "click Btn_skinleft", "wait 0.1", "world");
-            Assert.DoesNotContain("[Btn_skinAds]", After(output, "ui"));
+            Assert.DoesNotContain("[Btn_skinAds]", Game.After(output, "ui"));
             Assert.Equal(new[] { 0, 3, 24 }, Skins(output, "display hole"));
             Assert.Equal(24, kept.CurSkin);
         }
@@ -86,7 +82,7 @@ namespace BlackHole.Tests
             Assert.Contains("RectTr_Free: Free", output);
             Assert.Contains("Obj_skinGet: Get", output);
             Assert.Contains("Lab_cost: 90", output);
-            Assert.Contains("Obj_TipsCoin: Not enough coins", After(output, "ui"));
+            Assert.Contains("Obj_TipsCoin: Not enough coins", Game.After(output, "ui"));
             Assert.Equal(2, kept.SkinList.Count);
             Assert.Equal(1, kept.UnlockSkinCount);
             Assert.Equal(85, kept.CurCoin);
@@ -102,7 +98,7 @@ namespace BlackHole.Tests
             int back = int.Parse(Regex.Match(output, "Lab_own: \\+(\\d+)").Groups[1].Value);
             Assert.Contains(back, new[] { 15, 20, 40, 100 });
             Assert.Contains("Lab_Content: +" + back, output);
-            Assert.Contains("Lab_coin: " + (20 + back), After(output, "ui"));
+            Assert.Contains("Lab_coin: " + (20 + back), Game.After(output, "ui"));
             Assert.Equal(20 + back, kept.CurCoin);
             Assert.Equal(1, kept.awardCount);
         }
@@ -113,7 +109,7 @@ namespace BlackHole.Tests
             string output = Play("\"awardStep1\":true,\"TimerCount\":2700,\"freeAwardCount\":2", Spin.Concat(new[] { "click Btn_Close" }).Concat(Spin).Concat(new[] { "click Btn_Close" }).Concat(Spin.Take(4)).ToArray());
             Assert.Contains("[umeng] reward_stage4", output);
             Assert.Contains("[umeng] reward_freespin", output);
-            Assert.Contains("Lab_cost: 80", After(output, "ui"));
+            Assert.Contains("Lab_cost: 80", Game.After(output, "ui"));
             Assert.True(kept.awardStep5);
             Assert.Equal(3, kept.freeAwardCount);
             Assert.Equal(0, kept.CurCoin);

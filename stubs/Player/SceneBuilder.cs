@@ -53,10 +53,10 @@ namespace BlackHole.Host
                 for (float z = -half.y + 10; z <= half.y - 10; z += 20)
                 {
                     double kind = random.NextDouble();
-                    if (kind < 0.4) Box(building, Pick(random, Houses), n++, x, z, 3 + (float)random.NextDouble() * 4, 4 + (float)random.NextDouble() * 4);
-                    else if (kind < 0.65) Box(building, Pick(random, Buildings), n++, x, z, 8 + (float)random.NextDouble() * 4, 10 + (float)random.NextDouble() * 10);
-                    else if (kind < 0.75) Box(building, Pick(random, Towers), n++, x, z, 13 + (float)random.NextDouble() * 5, 25 + (float)random.NextDouble() * 15);
-                    else Box(building, Pick(random, Props), n++, x, z, 1.2f + (float)random.NextDouble() * 1.3f, 1.5f);
+                    if (kind < 0.4) Box(building, Pick(random, Houses), n++, x, z, Range(random, 3, 7), Range(random, 4, 8));
+                    else if (kind < 0.65) Box(building, Pick(random, Buildings), n++, x, z, Range(random, 8, 12), Range(random, 10, 20));
+                    else if (kind < 0.75) Box(building, Pick(random, Towers), n++, x, z, Range(random, 13, 18), Range(random, 25, 40));
+                    else Box(building, Pick(random, Props), n++, x, z, Range(random, 1.2f, 2.5f), 1.5f);
 
                     for (int k = 0; k < 2; k++)
                     {

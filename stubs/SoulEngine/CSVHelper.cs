@@ -6,7 +6,7 @@ namespace SoulEngine
 {
     public static class CSVHelper
     {
-        public static Dictionary<string, string[]> Read(string resourcesPath)
+        public static Dictionary<string, string[]> Read(string resourcesPath, char separator = ',')
         {
             var table = new Dictionary<string, string[]>();
             var lines = Resources.Load<TextAsset>(resourcesPath).text.Split('\n');
@@ -15,7 +15,7 @@ namespace SoulEngine
                 var line = lines[i].TrimEnd('\r');
                 if (line.Trim().Length == 0)
                     continue;
-                var cells = line.Split(',');
+                var cells = line.Split(separator);
                 table[cells[0]] = cells;
             }
             return table;

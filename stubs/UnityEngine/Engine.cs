@@ -40,7 +40,6 @@ namespace UnityEngine.StandIn
                 while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
                 {
                     fixedAccumulator -= Time.fixedDeltaTime;
-                    Time.fixedTime += Time.fixedDeltaTime;
                     Time.inFixedStep = true;
                     Broadcast("FixedUpdate");
                     Physics.Step(Time.fixedDeltaTime);
@@ -49,7 +48,7 @@ namespace UnityEngine.StandIn
                 StartPending();
                 Broadcast("Update");
                 RunInvokes();
-                DOTween.Step(Time.deltaTime, Time.unscaledDeltaTime);
+                DOTween.Step(Time.deltaTime);
                 Broadcast("LateUpdate");
                 for (int i = 0; i < destroys.Count; i++)
                 {
@@ -91,7 +90,6 @@ namespace UnityEngine.StandIn
             Debug.unityLogger.logEnabled = true;
         }
 
-        public static GameObject[] Roots() => roots.ToArray();
         public static GameObject[] Objects()
         {
             var list = new List<GameObject>();
@@ -439,18 +437,12 @@ namespace UnityEngine.StandIn
 
     public static class InputState
     {
-        internal static bool pressed, down, up;
-        internal static Vector2 position, delta;
-        internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        internal static bool pressed, up;
+        internal static Vector2 position;
 
         public static void Press(Vector2 screenPos)
         {
-            if (!pressed)
-            {
-                pressed = down = true;
-                delta = Vector2.zero;
-            }
-            else delta += screenPos - position;
+            pressed = true;
             position = screenPos;
         }
 
@@ -461,14 +453,7 @@ namespace UnityEngine.StandIn
             up = true;
         }
 
-        public static void KeyDown(KeyCode key) => keys.Add(key);
-
-        internal static void EndFrame()
-        {
-            down = up = false;
-            delta = Vector2.zero;
-            keys.Clear();
-        }
+        internal static void EndFrame() => up = false;
 
         internal static void Reset()
         {
@@ -510,39 +495,23 @@ namespace UnityEngine
         internal static bool inFixedStep;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : m_DeltaTime;
         public static float time { get; private set; }
-        internal static float fixedTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; private set; }
+        public static float fixedDeltaTime => 0.02f;
 
         internal static void BeginFrame(float dt)
         {
-            unscaledDeltaTime = dt;
-            unscaledTime += dt;
-            m_DeltaTime = dt * timeScale;
+            m_DeltaTime = dt;
             time += m_DeltaTime;
-            frameCount++;
         }
 
         internal static void Reset()
         {
-            m_DeltaTime = time = fixedTime = unscaledDeltaTime = unscaledTime = 0f;
-            timeScale = 1f;
-            fixedDeltaTime = 0.02f;
-            frameCount = 0;
+            m_DeltaTime = time = 0f;
         }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public enum KeyCode
@@ -556,18 +525,13 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition => StandIn.InputState.position;
         public static bool GetMouseButton(int button) => button == 0 && StandIn.InputState.pressed;
-        public static bool GetMouseButtonDown(int button) => button == 0 && StandIn.InputState.down;
-        public static bool GetMouseButtonUp(int button) => button == 0 && StandIn.InputState.up;
         public static int touchCount => StandIn.InputState.pressed || StandIn.InputState.up ? 1 : 0;
         public static Touch GetTouch(int index)
         {
             if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
-            TouchPhase phase = StandIn.InputState.down ? TouchPhase.Began : StandIn.InputState.up ? TouchPhase.Ended
-                : StandIn.InputState.delta != Vector2.zero ? TouchPhase.Moved : TouchPhase.Stationary;
-            return new Touch { fingerId = 0, position = StandIn.InputState.position, deltaPosition = StandIn.InputState.delta, phase = phase };
+            return new Touch { position = StandIn.InputState.position };
         }
-        public static bool GetKey(KeyCode key) => StandIn.InputState.keys.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => StandIn.InputState.keys.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => false; // no keyboard here
     }
 
     public static class Screen

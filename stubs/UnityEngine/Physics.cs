@@ -20,7 +20,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public Bounds bounds => WorldBounds();
         internal virtual Bounds WorldBounds() => new Bounds(transform.position, Vector3.zero);
         internal virtual bool IsSphere(out Vector3 center, out float radius)
         {
@@ -74,7 +73,6 @@ namespace UnityEngine
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
         public void MovePosition(Vector3 position) => transform.position = position;
-        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
     }
 
     public class Collision
@@ -224,6 +222,5 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName) is int i && layerName != "" ? i : -1;
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] : "";
     }
 }

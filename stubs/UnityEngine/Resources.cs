@@ -76,10 +76,6 @@ namespace UnityEngine
         public Texture2D texture { get; } = new Texture2D();
     }
 
-    public class Font : Object
-    {
-    }
-
     public class AudioClip : Object
     {
     }
@@ -93,7 +89,6 @@ namespace UnityEngine
     {
         [SerializeField] Shader m_Shader;
         [field: SerializeField] public Color color { get; set; } = Color.white;
-        [field: SerializeField] public Texture mainTexture { get; set; }
         Material() { }
         public Material(Shader shader) { m_Shader = shader; }
         public Material(Material source)
@@ -280,11 +275,5 @@ namespace UnityEngine.U2D
 {
     public class SpriteAtlas : Object
     {
-        readonly Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
-        public Sprite GetSprite(string name)
-        {
-            if (!sprites.TryGetValue(name, out Sprite s)) sprites[name] = s = (Sprite)Resources.Placeholder(typeof(Sprite), name);
-            return s;
-        }
     }
 }

@@ -57,11 +57,9 @@ namespace UnityEngine
             if (unityLogger.logEnabled) Console.Error.WriteLine(prefix + (message ?? "Null"));
         }
         public static void Log(object message) => Write("", message);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogWarning(object message) => Write("[warning] ", message);
         public static void LogError(object message) => Write("[error] ", message);
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
     }
 
     public static class PlayerPrefs
@@ -69,7 +67,6 @@ namespace UnityEngine
         internal sealed class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -77,42 +74,22 @@ namespace UnityEngine
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
         static Store Prefs => prefs ??= File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : new Store();
 
-        static void Set<T>(Dictionary<string, T> dict, string key, T value)
-        {
-            DeleteKey(key);
-            dict[key] = value;
-            Save();
-        }
-        public static void SetInt(string key, int value) => Set(Prefs.ints, key, value);
-        public static void SetFloat(string key, float value) => Set(Prefs.floats, key, value);
-        public static void SetString(string key, string value) => Set(Prefs.strings, key, value);
-        public static int GetInt(string key, int defaultValue = 0) => Prefs.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Prefs.floats.TryGetValue(key, out float v) ? v : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Prefs.strings.TryGetValue(key, out string v) ? v : defaultValue;
-        public static bool HasKey(string key) => Prefs.ints.ContainsKey(key) || Prefs.floats.ContainsKey(key) || Prefs.strings.ContainsKey(key);
-        public static void DeleteKey(string key)
+        public static void SetString(string key, string value)
         {
             Prefs.ints.Remove(key);
-            Prefs.floats.Remove(key);
-            Prefs.strings.Remove(key);
-        }
-        public static void DeleteAll()
-        {
-            prefs = new Store();
+            Prefs.strings[key] = value;
             Save();
         }
+        public static int GetInt(string key, int defaultValue = 0) => Prefs.ints.TryGetValue(key, out int v) ? v : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Prefs.strings.TryGetValue(key, out string v) ? v : defaultValue;
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));
     }
 
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions options = Options(false), pretty = Options(true);
-
-        static JsonSerializerOptions Options(bool indented) => new JsonSerializerOptions
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions
         {
             TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { UnityFields } },
-            WriteIndented = indented,
-            IndentSize = 4,
             AllowTrailingCommas = true,
             ReadCommentHandling = JsonCommentHandling.Skip,
         };
@@ -133,61 +110,20 @@ namespace UnityEngine
                 info.CreateObject = () => Activator.CreateInstance(info.Type, true);
         }
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type) => string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, options);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            using JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip });
-            foreach (FieldInfo f in Serialization.Fields(objectToOverwrite.GetType()))
-                if (doc.RootElement.TryGetProperty(f.Name, out JsonElement e) && !typeof(Object).IsAssignableFrom(f.FieldType))
-                    f.SetValue(objectToOverwrite, e.Deserialize(f.FieldType, options));
-        }
+        public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), options);
+        public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, options);
     }
 
     public class Camera : Behaviour
     {
         [field: SerializeField] public float fieldOfView { get; set; } = 60f;
-        [field: SerializeField] public bool orthographic { get; set; }
-        [field: SerializeField] public float orthographicSize { get; set; } = 5f;
-        [field: SerializeField] public float nearClipPlane { get; set; } = 0.3f;
         public float aspect => (float)Screen.width / Screen.height;
-
-        public static Camera main
-        {
-            get
-            {
-                Camera[] cams = Engine.live.OfType<Camera>().Where(c => !c.destroyed && c.isActiveAndEnabled).ToArray();
-                return cams.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? cams.FirstOrDefault();
-            }
-        }
-
-        float TanHalf => Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 l = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float x = orthographic ? l.x / (orthographicSize * aspect) : l.x / (l.z * TanHalf * aspect);
-            float y = orthographic ? l.y / orthographicSize : l.y / (l.z * TanHalf);
-            return new Vector3((x + 1f) * 0.5f, (y + 1f) * 0.5f, l.z);
-        }
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            float x = position.x * 2f - 1f, y = position.y * 2f - 1f, z = position.z;
-            Vector3 l = orthographic ? new Vector3(x * orthographicSize * aspect, y * orthographicSize, z) : new Vector3(x * z * TanHalf * aspect, y * z * TanHalf, z);
-            return transform.position + transform.rotation * l;
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            return new Ray(near, orthographic ? transform.forward : near - transform.position);
+            float tanHalf = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return new Vector3((l.x / (l.z * tanHalf * aspect) + 1f) * 0.5f, (l.y / (l.z * tanHalf) + 1f) * 0.5f, l.z);
         }
     }
 
@@ -196,7 +132,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         [field: SerializeField] public LightShadows shadows { get; set; }
-        [field: SerializeField] public float intensity { get; set; } = 1f;
     }
 
     public class Renderer : Component
@@ -205,7 +140,6 @@ namespace UnityEngine
         [SerializeField] Material[] m_Materials = new Material[0];
         bool instanced;
         [field: SerializeField] public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        [field: SerializeField] public bool receiveShadows { get; set; } = true;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
 
         public Material[] sharedMaterials
@@ -217,7 +151,6 @@ namespace UnityEngine
             }
             set => m_Materials = value.ToArray();
         }
-        public Material sharedMaterial { get => sharedMaterials[0]; set => m_Materials = new[] { value }; }
         public Material[] materials
         {
             get
@@ -232,10 +165,6 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer
-    {
-    }
-
-    public class SkinnedMeshRenderer : Renderer
     {
     }
 
@@ -269,9 +198,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 
     public class AndroidJavaObject : IDisposable

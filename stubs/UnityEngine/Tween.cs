@@ -32,9 +32,9 @@ namespace DG.Tweening
         internal int loops = 1, completedLoops;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal bool autoKill = true, playing = true, killed, started, complete, relative, independentUpdate;
+        internal bool autoKill = true, playing = true, killed, started, complete, relative;
         internal object target;
-        public TweenCallback onComplete, onStart, onUpdate, onKill, onStepComplete;
+        public TweenCallback onComplete;
 
         internal Tween() { DOTween.tweens.Add(this); }
         internal abstract void Startup();
@@ -48,7 +48,6 @@ namespace DG.Tweening
             {
                 started = true;
                 Startup();
-                onStart?.Invoke();
             }
             bool done = loops >= 0 && t >= duration * loops;
             int loop = done ? Math.Max(loops - 1, 0) : duration > 0 ? (int)(t / duration) : 0;
@@ -56,8 +55,7 @@ namespace DG.Tweening
             if (!done && loop > completedLoops) Apply(Easing.Evaluate(ease, loopType == LoopType.Yoyo && loop % 2 == 0 ? 0f : 1f), loop - 1);
             if (loopType == LoopType.Yoyo && loop % 2 == 1) p = 1f - p;
             Apply(Easing.Evaluate(ease, p), loop);
-            onUpdate?.Invoke();
-            for (int passed = done ? loops : loop; completedLoops < passed; completedLoops++) onStepComplete?.Invoke();
+            completedLoops = Math.Max(completedLoops, done ? loops : loop);
             return done;
         }
 
@@ -92,7 +90,6 @@ namespace DG.Tweening
             }
             killed = true;
             playing = false;
-            onKill?.Invoke();
         }
 
         internal void DoRestart(bool includeDelay)
@@ -160,12 +157,6 @@ namespace DG.Tweening
             return this;
         }
 
-        internal Sequence AddInterval(float interval)
-        {
-            duration += interval;
-            return this;
-        }
-
         internal override void Startup() { }
 
         internal override void Apply(float p, int loop)
@@ -214,13 +205,13 @@ namespace DG.Tweening
         public static int Restart(object targetOrId, bool includeDelay = true) => ForEach(targetOrId, t => t.DoRestart(includeDelay));
 
         // Safe mode: a failing callback is reported and the other tweens go on
-        internal static void Step(float deltaTime, float unscaledDeltaTime)
+        internal static void Step(float deltaTime)
         {
             foreach (Tween t in tweens.ToArray())
             {
                 try
                 {
-                    t.Update(t.independentUpdate ? unscaledDeltaTime : deltaTime);
+                    t.Update(deltaTime);
                 }
                 catch (Exception e)
                 {
@@ -239,17 +230,10 @@ namespace DG.Tweening
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loopType = loopType; return t.SetLoops(loops); }
         public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.relative = isRelative; return t; }
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independentUpdate = isIndependentUpdate; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
         public static Sequence Append(this Sequence s, Tween t) => s.Add(s.duration, t);
         public static Sequence Join(this Sequence s, Tween t) => s.Add(s.lastStart, t);
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) => s.Add(atPosition, t);
-        public static Sequence AppendInterval(this Sequence s, float interval) => s.AddInterval(interval);
-        public static Sequence AppendCallback(this Sequence s, TweenCallback callback) => s.Add(s.duration, new Sequence().OnComplete(callback));
     }
 
     public static class TweenExtensions
@@ -266,14 +250,7 @@ namespace DG.Tweening
             return t;
         }
         public static void Restart(this Tween t, bool includeDelay = true) => t.DoRestart(includeDelay);
-        public static void Complete(this Tween t)
-        {
-            if (t.killed || t.complete || t.loops < 0) return;
-            t.Render(t.FullDuration);
-            t.Finish();
-        }
         public static bool IsPlaying(this Tween t) => !t.killed && t.playing;
-        public static bool IsActive(this Tween t) => !t.killed;
         public static float Duration(this Tween t, bool includeLoops = true) => includeLoops ? t.FullDuration : t.duration;
     }
 
@@ -352,16 +329,10 @@ namespace DG.Tweening
 
     public class DOTweenPath : MonoBehaviour
     {
-        public float delay;
         public float duration = 1f;
         public Ease easeType = Ease.OutQuad;
         public int loops = 1;
-        public LoopType loopType;
         public OrientType orientType;
-        public bool autoPlay = true;
-        public bool autoKill = true;
-        public bool relative;
-        public bool isLocal;
         public List<Vector3> wps = new List<Vector3>();
         public Tween tween;
 
@@ -370,9 +341,7 @@ namespace DG.Tweening
         Tween Build()
         {
             if (tween != null || wps.Count == 0) return tween;
-            tween = new PathTween(this) { duration = duration, delay = delay, ease = easeType, autoKill = autoKill }.SetLoops(loops, loopType);
-            if (!autoPlay) tween.Pause();
-            return tween;
+            return tween = new PathTween(this) { duration = duration, ease = easeType }.SetLoops(loops);
         }
 
         public void DOPlay() => Build()?.Play();
@@ -390,9 +359,7 @@ namespace DG.Tweening
 
             internal override void Startup()
             {
-                Transform t = path.transform;
-                Vector3 from = path.isLocal ? t.localPosition : t.position;
-                points = new[] { from }.Concat(path.wps.Select(w => path.relative ? from + w : w)).ToArray();
+                points = new[] { path.transform.position }.Concat(path.wps).ToArray();
                 distances = new float[points.Length];
                 for (int i = 1; i < points.Length; i++) distances[i] = distances[i - 1] + Vector3.Distance(points[i - 1], points[i]);
             }
@@ -405,14 +372,9 @@ namespace DG.Tweening
                 float span = distances[i] - distances[i - 1];
                 Vector3 pos = Vector3.Lerp(points[i - 1], points[i], span > 0 ? (d - distances[i - 1]) / span : 1f);
                 Transform t = path.transform;
-                if (path.isLocal) t.localPosition = pos;
-                else t.position = pos;
-                Vector3 dir = (points[i] - points[i - 1]) * (loopType == LoopType.Yoyo && loop % 2 == 1 ? -1f : 1f);
-                if (path.orientType == OrientType.ToPath && dir != Vector3.zero)
-                {
-                    if (path.isLocal) t.localRotation = Quaternion.LookRotation(dir);
-                    else t.rotation = Quaternion.LookRotation(dir);
-                }
+                t.position = pos;
+                Vector3 dir = points[i] - points[i - 1];
+                if (path.orientType == OrientType.ToPath && dir != Vector3.zero) t.rotation = Quaternion.LookRotation(dir);
             }
         }
     }

@@ -9,23 +9,15 @@ namespace BlackHole
         public Image CurExpImage;
         public int SkinId;
 
-        private void Awake()
-        {
-            FindParts();
-        }
-
         public void Change(int skinId)
         {
-            FindParts();
+            if (SkinObj == null)
+            {
+                SkinObj = transform.Find("Skin").gameObject;
+                CurExpImage = transform.Find("ExpCanvas/ExpImage").GetComponent<Image>();
+            }
             SkinId = skinId;
             SkinObj.GetComponent<MeshRenderer>().material.color = ConfigMgr.SkinConfig[skinId.ToString()][2].ConvertToColor();
-        }
-
-        private void FindParts()
-        {
-            if (SkinObj != null) return;
-            SkinObj = transform.Find("Skin").gameObject;
-            CurExpImage = transform.Find("ExpCanvas/ExpImage").GetComponent<Image>();
         }
     }
 }

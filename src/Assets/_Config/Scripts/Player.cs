@@ -7,8 +7,7 @@ namespace BlackHole
     {
         protected override void Update()
         {
-            if (IsGameStart && !IsDead && !PlayerPool.IsStop && !CommonData.GameOver && !CommonData.IsPause
-                && (Input.touchCount > 0 || Input.GetMouseButton(0)))
+            if (PlayerPool.CanMove(this) && (Input.touchCount > 0 || Input.GetMouseButton(0)))
             {
                 Vector3 pointer = Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
                 var direction = new Vector3(pointer.x - Screen.width / 2f, 0, pointer.y - Screen.height / 2f);

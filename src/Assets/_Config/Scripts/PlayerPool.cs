@@ -10,7 +10,7 @@ namespace BlackHole
 
         public static Player Player { get; private set; }
 
-        public static bool IsStop { get; private set; }
+        private static bool IsStop { get; set; }
 
         public static T LoadPlayer<T>(int id, int skin) where T : BasePlayer
         {
@@ -43,6 +43,11 @@ namespace BlackHole
         public static bool IsPlayer(BasePlayer player)
         {
             return player == Player;
+        }
+
+        public static bool CanMove(BasePlayer player)
+        {
+            return player.IsGameStart && !player.IsDead && !IsStop && !CommonData.GameOver && !CommonData.IsPause;
         }
 
         public static int GetOtherPlayerCount()

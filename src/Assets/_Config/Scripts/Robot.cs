@@ -21,7 +21,7 @@ namespace BlackHole
 
         protected override void Update()
         {
-            if (IsGameStart && !IsDead && !PlayerPool.IsStop && !CommonData.GameOver && !CommonData.IsPause)
+            if (PlayerPool.CanMove(this))
             {
                 _retargetTime -= Time.deltaTime;
                 if (_retargetTime <= 0)
