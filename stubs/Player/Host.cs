@@ -18,10 +18,10 @@ namespace BlackHole.Host
     {
         public const float FrameTime = 1f / 30f;
 
-        public static void Boot(int seed = 1)
+        public static void Boot()
         {
             Engine.Reset();
-            UnityEngine.Random.InitState(seed);
+            UnityEngine.Random.InitState(1);
             Engine.SceneBuilder = SceneBuilder.Build;
             UnityEngine.SceneManagement.SceneManager.LoadScene("game");
             Engine.Step(FrameTime);
