@@ -56,6 +56,25 @@ namespace BlackHole.Tests
         }
 
         [Fact]
+        public void SurvivalSettlementShareAndMapWheelShowWhatTheirCallersAsk()
+        {
+            using (var game = new Game())
+            {
+                game.Play();
+                game.Save(game.Saved().ToJsonString().Replace("\"shareCount\":0", "\"shareCount\":2"));
+                const string Panels = "UI/UiMenu/SecondPanel/";
+                string output = game.Play("open UiSurvivalSettlementPanel " + Panels + "UiSurvivalSettlementPanel ShowResult 3", "ui", "wait 2", "click Btn_Continue",
+                    "wait 5", "ui", "open UiShareGamePanel " + Panels + "UiShareGamePanel RequestShow", "ui", "click Btn_Close",
+                    "open MiniScenesController " + Panels + "MiniScenesController Show", "wait 0.5", "scroll ScrollView 0.6", "wait 1.5");
+                Assert.Matches("Lab_Title: .*\n *Lab_Rank: 3", output);
+                Assert.Contains("<UiAwardPanel>", Game.After(output, "wait 5"));
+                Assert.Contains("Img_process: 40.5% filled", output);
+                Assert.Equal(2, (int)game.Saved()["CurMapId"]);
+                Assert.Equal(1, (int)game.Saved()["PlayGameCount"]);
+            }
+        }
+
+        [Fact]
         public void EachAnalyticsCallOfAMatchReachesUmengOnce()
         {
             using (var game = new Game())
@@ -200,27 +219,6 @@ namespace BlackHole.Tests
             {
                 Console.SetError(error);
             }
-        }
-
-        [Fact]
-        public void SurvivalSettlementAndMapWheelWorkWhenOpened()
-        {
-            UserData data = Boot();
-            var settlement = PanelRoot.WinPanel.NewChildPanel<UiSurvivalSettlementPanel>(Panels + "UiSurvivalSettlementPanel");
-            settlement.ShowResult(3);
-            Assert.Matches("Lab_Title: .*\n *Lab_Rank: 3", Host.Ui());
-            Assert.Equal(1, data.PlayGameCount);
-            Host.Wait(2);
-            Host.Run("click Btn_Continue");
-            Host.Wait(5);
-            Assert.Contains("<UiAwardPanel>", Host.Ui());
-
-            var wheel = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(Panels + "MiniScenesController")).GetComponent<MiniScenesController>();
-            Host.Wait(0.5f);
-            wheel.Show();
-            wheel.Scroll.verticalNormalizedPosition = 0.6f;
-            Host.Wait(1);
-            Assert.Equal(2, data.CurMapId);
         }
     }
 }

@@ -1,10 +1,11 @@
 // The host: plays the Unity player's part (Unity is not available here). It boots the stand-in engine,
-// loads scene "game", steps frames and turns commands (wait, click, type, touch, release, open, ui, world)
+// loads scene "game", steps frames and turns commands (wait, click, type, touch, release, open, scroll, ui, world)
 // into input and text dumps of the screen and the 3D view.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using BlackHole;
 using SoulEngine.UI;
@@ -58,6 +59,7 @@ namespace BlackHole.Host
                     InputState.Release();
                     return "released";
                 case "open": return Open(args[1], args[2]);
+                case "scroll": return Scroll(args[1], float.Parse(args[2], CultureInfo.InvariantCulture));
                 case "ui": return Ui();
                 case "world": return World();
                 default: return "unknown command: " + args[0];
@@ -100,17 +102,48 @@ namespace BlackHole.Host
             return "typed " + text + " in " + name;
         }
 
-        public static string Open(string typeName, string path)
+        /// <summary>Opens the view at PATH as its caller would: a panel is shown, a plain view is placed under the window layer;
+        /// then METHOD, if given, is called with the text arguments in its parameters' types.</summary>
+        public static string Open(string typeName, string pathAndCall)
         {
-            Type type = typeof(UiMenuPanel).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(UiPanel).IsAssignableFrom(t));
-            if (type == null) return "no panel type " + typeName;
-            var panel = (UiPanel)typeof(UiPanel).GetMethod("NewChildPanel").MakeGenericMethod(type)
-                .Invoke(PanelRoot.WinPanel, new object[] { path, SoulEngine.LoadType.Resources });
-            panel.Show();
-            return "opened " + typeName;
+            string[] words = pathAndCall.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            Type type = typeof(UiMenuPanel).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(MonoBehaviour).IsAssignableFrom(t));
+            if (type == null) return "no view type " + typeName;
+            Component view;
+            if (typeof(UiPanel).IsAssignableFrom(type))
+            {
+                var panel = (UiPanel)typeof(UiPanel).GetMethod("NewChildPanel").MakeGenericMethod(type)
+                    .Invoke(PanelRoot.WinPanel, new object[] { words[0], SoulEngine.LoadType.Resources });
+                panel.Show();
+                view = panel;
+            }
+            else view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(words[0]), PanelRoot.WinPanel.transform).GetComponent(type);
+            if (words.Length == 1) return "opened " + typeName;
+            MethodInfo method = type.GetMethods().FirstOrDefault(m => m.Name == words[1] && m.GetParameters().Length >= words.Length - 2
+                && m.GetParameters().Skip(words.Length - 2).All(p => p.IsOptional));
+            if (method == null) return "no method " + words[1] + " taking " + (words.Length - 2) + " arguments";
+            object[] values = method.GetParameters()
+                .Select((p, i) => i + 2 < words.Length ? Convert.ChangeType(words[i + 2], p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue).ToArray();
+            try { method.Invoke(view, values); } catch (TargetInvocationException e) { Engine.Errors.Add(e.InnerException); }
+            return "opened " + typeName + " and called " + words[1];
         }
 
-        /// <summary>The screen as text: active panels, their labels and buttons, indented by hierarchy.</summary>
+        /// <summary>The player swipes the scroll view NAME to POSITION (0 bottom .. 1 top).</summary>
+        public static string Scroll(string name, float position)
+        {
+            ScrollRect scroll = Engine.Objects().Where(go => go.name == name && go.activeInHierarchy)
+                .Select(go => go.GetComponent<ScrollRect>()).FirstOrDefault(s => s != null);
+            if (scroll == null) return "no scroll view " + name;
+            var pointer = new UnityEngine.EventSystems.PointerEventData();
+            foreach (var drag in scroll.GetComponents<UnityEngine.EventSystems.IDragHandler>()) drag.OnDrag(pointer);
+            Wait(FrameTime);
+            scroll.verticalNormalizedPosition = position;
+            Wait(FrameTime);
+            foreach (var up in scroll.GetComponents<UnityEngine.EventSystems.IPointerUpHandler>()) up.OnPointerUp(pointer);
+            return "scrolled " + name + " to " + position.ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The screen as text: active panels, their labels, buttons and part-filled bars, indented by hierarchy.</summary>
         public static string Ui()
         {
             var sb = new StringBuilder();
@@ -130,6 +163,7 @@ namespace BlackHole.Host
             if (tr.GetComponent<UiPanel>() != null) line = "<" + tr.name + ">";
             else if (button != null) line = "[" + tr.name + "]" + (button.interactable ? "" : " (disabled)");
             else if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) line = tr.name + ": " + text.text.Replace("\n", " | ");
+            else if (tr.GetComponent<Image>() is Image bar && bar.fillAmount < 1) line = string.Format(CultureInfo.InvariantCulture, "{0}: {1:0.#}% filled", tr.name, bar.fillAmount * 100);
             if (line != null)
             {
                 sb.Append(' ', depth * 2).AppendLine(line);
