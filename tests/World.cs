@@ -129,7 +129,7 @@ namespace BlackHole.Tests
         }
 
         [Fact]
-        public void DinosaursStopBehindAnotherAndDinosaursAndShipsComeBackAfterBeingSwallowed()
+        public void DinosaursStopBehindAnotherAndDinosaursAndShipsComeBackAfterBeingSwallowedAndAreSwallowedAgain()
         {
             Player player = Start();
             DinosaurTrigger fast = Find<DinosaurTrigger>("8001_Dino0"), slow = Find<DinosaurTrigger>("8001_Dino1");
@@ -143,11 +143,14 @@ namespace BlackHole.Tests
             Assert.True(stopped && started);
 
             player.SetHole(5);
-            Wait(0.5f);
+            player.AddScore(player.UpLevelExp); // a first level-up: its "hole up" text ends hidden
+            Wait(1f);
+            player.AddScore(player.UpLevelExp - player.Score - 1); // the slow dinosaur's swallow gives the next
             int score = player.Score;
             player.transform.position = slow.transform.position;
             Wait(2.5f);
             Assert.False(slow.gameObject.activeSelf);
+            Assert.Equal(7, player.HoleLevel);
             Assert.True(player.Score >= score + 15);
             player.transform.position = ship.transform.position;
             Wait(2.5f);
@@ -157,6 +160,12 @@ namespace BlackHole.Tests
             Assert.True(ship.gameObject.activeSelf && Moves(ship));
             Assert.True(slow.gameObject.activeSelf && slow.isMoving && Moves(slow));
             Assert.True(player.Score >= score + 35);
+            player.transform.position = ship.transform.position; // what came back is swallowed again
+            Wait(2.5f);
+            Assert.False(ship.gameObject.activeSelf);
+            player.transform.position = slow.transform.position;
+            Wait(2.5f);
+            Assert.False(slow.gameObject.activeSelf);
         }
 
         [Fact]

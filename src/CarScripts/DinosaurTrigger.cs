@@ -72,6 +72,8 @@ public class DinosaurTrigger : MonoBehaviour
         isMoving = true;
         transform.localRotation = Quaternion.Euler(new Vector3(0, transform.localEulerAngles.y, 0));
         gameObject.SetActive(true);
+        GetComponent<BlackHole.BaseBuilding>().IsEated = false;
+        GetComponent<Rigidbody>().isKinematic = true;
         path.DORestart();
     }
 }

@@ -125,7 +125,8 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        // Unity's rule: the object itself is searched, active or not; only inactive children are left out
+        public T GetComponentInChildren<T>(bool includeInactive = false) => components.OfType<T>().Concat(GetComponentsInChildren<T>(includeInactive)).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();

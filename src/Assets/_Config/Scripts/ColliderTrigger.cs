@@ -45,6 +45,11 @@ namespace BlackHole
                 {
                     path.DOPause();
                 }
+                var dinosaur = other.GetComponent<DinosaurTrigger>();
+                if (dinosaur != null)
+                {
+                    dinosaur.isDead = true; // else DinosaurAIManager starts it walking again while it falls
+                }
             }
         }
     }
