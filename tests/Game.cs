@@ -14,11 +14,18 @@ namespace BlackHole.Tests
 
         private string SavePath => Path.Combine(DataPath, "HoleData.txt");
 
-        /// <summary>Writes the save the game starts from: UserData's JSON, in Base64 as HoleDataMgr keeps it.</summary>
+        /// <summary>Writes the save the game starts from: UserData's JSON, in Base64 as HoleDataMgr keeps it.
+        /// The game dates every save it writes; one whose JSON names no LoignTime was written today (a first login day unless it says otherwise), so its per-day counters stand.</summary>
         public Game Save(string json)
         {
             Directory.CreateDirectory(DataPath);
-            File.WriteAllText(SavePath, Convert.ToBase64String(Encoding.UTF8.GetBytes(json)));
+            JsonNode save = JsonNode.Parse(json);
+            if (save["LoignTime"] == null)
+            {
+                save["LoignTime"] = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
+                save["LoignCount"] ??= 1;
+            }
+            File.WriteAllText(SavePath, Convert.ToBase64String(Encoding.UTF8.GetBytes(save.ToJsonString())));
             return this;
         }
 

@@ -112,14 +112,14 @@ namespace BlackHole.Tests
         }
 
         [Fact]
-        public void UnlockNoticesComeOneAfterAnotherAndPlayItStartsThatMap()
+        public void UnlockNoticesComeOneAfterAnotherPlayItStartsThatMapAndALaterUnlockStillShowsItsNotice()
         {
             string yesterday = DateTime.Now.AddDays(-1).ToString("yyyyMMdd");
-            using (var game = Player("\"PlayGameCount\":3,\"LoignCount\":1,\"LoignTime\":" + yesterday))
+            using (var game = Player("\"PlayGameCount\":2,\"UnlockSkinCount\":2,\"LoignCount\":1,\"LoignTime\":" + yesterday))
             {
-                string output = game.Play("ui", "click Btn_Close", "wait 1", "ui", "click Btn_Unlock", "wait 6", "world", "ui");
-                Assert.All(new[] { 0, 1 }, k => Assert.Contains("<UiUnlockMapPanel>", Ui(output, k)));
-                Assert.Contains("scene Jurassic", output); // the second notice: map 2
+                string output = game.Play("ui", "click Btn_Close", "wait 1", "ui", "click Btn_Unlock", "wait 6", "world", "ui", "wait 95", "click Btn_Continue", "wait 5", "ui");
+                Assert.All(new[] { 0, 1, 3 }, k => Assert.Contains("<UiUnlockMapPanel>", Ui(output, k))); // the match's third game unlocks map 2
+                Assert.Contains("scene Changan", output); // the second notice: map 3
                 Assert.Contains("<UiPlayPanel>", Ui(output, 2));
             }
         }

@@ -99,6 +99,21 @@ namespace BlackHole.Tests
                 Assert.Equal(2, (int)game.Saved()["GameModel"]);
             }
         }
+
+        [Fact]
+        public void TheFirstStartOfANewDayOpensTheUsedUpModesTheDailyAdSpinsAndEndsTheUnlimitedBoost()
+        {
+            string usedUp = ",\"challengeFreeCount\":1,\"watchChallengeAds\":true,\"showAdsForMode2\":1,\"challengeAdsCount\":3,\"personalFreeCount\":1,\"watchPersonalAds\":true,"
+                + "\"showAdsForMode3\":1,\"personalAdsCount\":3,\"awardStep1\":true,\"freeAwardCount\":3,\"WuXianJiaSu\":true,\"CityList\":[{\"id\":0},{\"id\":2}]";
+            using (var game = Returning(usedUp + ",\"LoignTime\":" + DateTime.Now.AddDays(-1).ToString("yyyyMMdd")))
+            {
+                string output = game.Play("click Btn_Close", "click Btn_Mode", "wait 1", "click Btn_Tr2", "wait 1", "click Btn_Luckynd", "wait 1", "ui");
+                Assert.DoesNotContain("[umeng] success_trymode", output); // the day's free game: no ad
+                Assert.Contains("RectTr_Free: Free", Game.After(output, "ui")); // the daily ad spin
+                Assert.Equal(2, (int)game.Saved()["GameModel"]);
+                Assert.False((bool)game.Saved()["WuXianJiaSu"]);
+            }
+        }
     }
 
     /// <summary>The end rules and counts of survival and single, with the score set by the game's own AddScore.</summary>

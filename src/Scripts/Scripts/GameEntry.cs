@@ -36,7 +36,7 @@ namespace BlackHole
         }
 
         /// <summary>
-        /// 每天第一次启动时记录连续登录天数
+        /// 每天第一次启动时记录连续登录天数，并重置每日的模式、扭蛋和无限加速次数
         /// </summary>
         private static void CountLogin()
         {
@@ -50,6 +50,16 @@ namespace BlackHole
             int yesterday = int.Parse(DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
             data.LoignCount = data.LoignTime == yesterday ? data.LoignCount + 1 : 1;
             data.LoignTime = today;
+            data.challengeFreeCount = 0;
+            data.challengeAdsCount = 0;
+            data.personalFreeCount = 0;
+            data.personalAdsCount = 0;
+            data.watchChallengeAds = false;
+            data.watchPersonalAds = false;
+            data.showAdsForMode2 = 0;
+            data.showAdsForMode3 = 0;
+            data.freeAwardCount = 0;
+            data.WuXianJiaSu = false;
             HoleDataMgr.Save();
         }
     }

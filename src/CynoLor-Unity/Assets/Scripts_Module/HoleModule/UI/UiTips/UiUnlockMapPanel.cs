@@ -60,6 +60,8 @@ public class UiUnlockMapPanel : UiPanel {
         {
             HoleDataMgr.UserData.CurMapId = index;
             Hide();
+            if (callback != null)
+                callback();
             SoulEngine.EventControl.Dispatch(this, "ChooseLevel", HoleDataMgr.UserData.CurMapId);
         }
     }
