@@ -96,7 +96,12 @@ namespace BlackHole
         {
             if (state)
             {
-                HoleDataMgr.UserData.UpdateSkin(skinId, true);
+                if (!HoleDataMgr.UserData.IsGetSkin(skinId))
+                {
+                    HoleDataMgr.UserData.UnlockSkinCount++;
+                    HoleDataMgr.UserData.UpdateSkin(skinId, true);
+                    EventControl.Dispatch(this, "Skin_Unlock", skinId);
+                }
                 UnitySingleton<SceneMgr>.Instance.Record();
                 EventControl.Dispatch(this, "RandomMainBtn");
             }

@@ -67,6 +67,16 @@ namespace BlackHole.Tests
         }
 
         [Fact]
+        public void MenuFreeSkinAdOffersAnUnownedSkinAndTheNextMatchIsPlayedInIt()
+        {
+            string output = Play("\"PlayGameCount\":0,\"SkinList\":[0,1,2,3,4,5]", "ui", "world", "click Btn_skinAds", "click Btn_Start", "wait 6", "world");
+            Assert.Contains("[Btn_skinAds]", output);
+            int offered = Skins(output, "display hole").Single();
+            Assert.DoesNotContain(offered, kept.SkinList);
+            Assert.Equal(offered, Skins(output, "hole Player").Single());
+        }
+
+        [Fact]
         public void ChampionTrialOfferPlaysALockedSkinAfterTheAdAndTheOwnSkinWithout()
         {
             int[] tried = Skins(Play("\"PlayGameCount\":3,\"GameModel\":2", "click Btn_Start", "click Btn_skinright", "click Btn_Pay", "wait 6", "world"), "hole Player");
@@ -168,18 +178,38 @@ namespace BlackHole.Tests
         }
 
         [Fact]
-        public void ConditionLockedSkinTipShowsTheConditionAndTheProgress()
+        public void ClickingAConditionLockedSkinShowsTheConditionAndTheProgress()
         {
             Game game = Boot("\"KillMaxCount\":3");
-            var tips = PanelRoot.WinPanel.NewChildPanel<UiSkinTipsPanel>("UI/UiMenu/SecondPanel/UiSkinTipsPanel");
-            tips.ShowSkinTips(tips.transform, "8");
+            foreach (string line in new[] { "click Btn_Skin", "wait 1" }) Host.Host.Run(line);
+            var tips = PanelRoot.WinPanel.GetChildPanel<UiSkinPanel>().GetChildPanel<UiSkinTipsPanel>();
+            Host.Host.Run("click Btn_Bg 8");
             Assert.Equal("连续登录3天解锁", tips.LabContent.text);
             Assert.Equal("<color=#ffd54f>连续登陆：1 天</color>", tips.LabCurProgress.text);
-            tips.ShowSkinTips(tips.transform, "9");
+            Host.Host.Run("click Btn_Bg 9");
             Assert.Contains("当前段位：青铜1星", tips.LabCurProgress.text);
-            tips.ShowSkinTips(tips.transform, "16");
+            Host.Host.Run("click Btn_Bg 19"); // skin 16, in the third grid
             Assert.Contains("最高分：3", tips.LabCurProgress.text);
             Assert.Contains("<UiSkinTipsPanel>", Host.Host.Run("ui"));
+            game.Dispose();
+        }
+
+        [Fact]
+        public void ConditionSkinIsGrantedOnceWithItsNoticeWhenAMatchBringsItsCounterToTheThreshold()
+        {
+            Game game = new Game().Save("{\"KillMaxCount\":4}");
+            game.Boot();
+            foreach (string line in new[] { "click Btn_Start", "wait 6" }) Host.Host.Run(line);
+            BasePlayerInfo info = PlayerPool.Player.BaseInfo;
+            info.KillCount = 4;
+            info.CalculateCount("1005");
+            Assert.False(HoleDataMgr.UserData.IsGetSkin(16));
+            info.KillCount = 5;
+            info.CalculateCount("1005");
+            info.CalculateCount("1005");
+            Assert.Equal(new[] { 0, 16 }, HoleDataMgr.UserData.SkinList);
+            Assert.Equal(1, HoleDataMgr.UserData.UnlockSkinCount);
+            Assert.Equal("16", PanelRoot.TipsPanel.GetChildPanel<UiTipsPanel>().GetChildPanel<UiSkinUnlockTipsPanel>().SkinImage.sprite.name);
             game.Dispose();
         }
     }

@@ -119,7 +119,17 @@ namespace BlackHole
 
         public static void UnLockNewSkinAndNotice()
         {
-            
+            int[] counts = { UserData.LoignCount, UserData.Level, UserData.Level, UserData.shareCount, UserData.EateLouMaxCount,
+                UserData.EateCarMaxCount, UserData.EatePeopleMaxCount, UserData.EatePoliceMaxCount, UserData.KillMaxCount };
+            for (int i = 8; i <= 16; i++)
+            {
+                if (!UserData.IsGetSkin(i) && counts[i - 8] >= int.Parse(ConfigMgr.SkinConfig[i.ToString()][8]))
+                {
+                    UserData.UpdateSkin(i, true);
+                    UserData.UnlockSkinCount++;
+                    EventControl.Dispatch(typeof(HoleDataMgr), "Skin_Unlock", i);
+                }
+            }
         }
 
         public static bool IsUnlock(int skinId)

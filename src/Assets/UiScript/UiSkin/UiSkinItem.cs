@@ -111,6 +111,7 @@ public class UiSkinItem : MonoBehaviour
             else
             {
                 skinPanel.SwitchTipsSkin(-1);
+                if (skinConfig[8] != "-") skinPanel.GetChildPanel<UiSkinTipsPanel>().ShowSkinTips(transform, id.ToString());
             }
 
         }

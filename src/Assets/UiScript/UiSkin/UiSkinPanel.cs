@@ -42,6 +42,7 @@ public class UiSkinPanel : UiPanel
         EventControl.AddListener<bool, string>(this, "Pay", BuySkin_Callback);
 
         greyMat = Resources.Load<Material>("Shader/UIGrey");
+        NewChildPanel<UiSkinTipsPanel>("UI/UiMenu/SecondPanel/UiSkinTipsPanel", LoadType.Resources).Hide();
     }
 
     public override void Show()

@@ -193,6 +193,7 @@ namespace BlackHole
             {
                 Hide();
                 Mediator.Skin.gameObject.SetActive(false);
+                Btn_skinAds.gameObject.SetActive(false);
                 var panel = ParentPanel.NewChildPanel<UiSkinPanel>("UI/UISkin/UiSkinPanel");
                 panel.Show();
 
@@ -209,6 +210,11 @@ namespace BlackHole
 
                 if (CommonData.GameMode == 2)
                 {
+                    if (HoleDataMgr.UserData.HaveAllLockSkin())
+                    {
+                        GotoGame();
+                        return;
+                    }
                     var skinAdsPanel = ParentPanel.NewChildPanel<UiSkinAdsPanel>("UI/UiMenu/SecondPanel/UiSkinAdsPanel");
                     skinAdsPanel.Show();
                     Singleton<SDKManager>.Instance.Event("OpenAdsSkin");
@@ -609,6 +615,7 @@ namespace BlackHole
             else {
                 Mediator.InitHoleSkin(CommonData.tryUsingSkinId);
             }
+            Mediator.ShowAdsSkin();
 
             Mediator.Skin.gameObject.SetActive(true);
 

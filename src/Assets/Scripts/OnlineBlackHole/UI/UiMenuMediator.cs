@@ -572,12 +572,37 @@ namespace BlackHole
         /// </summary>
         public void SkinUsingAds()
         {
+            CommonData.tryUsingSkinId = tempSkinId;
             if (!AdsManager.Instance.AdsReady(AdsManager.Instance.mianfeipifu))
             {
                 PanelRoot.TipsPanel.NewChildPanel<UiTipsNetPanel>("UI/UiTips/UiTipsNetPanel").Show();
                 return;
             }
             AdsManager.Instance.ShowAds(AdsManager.Instance.mianfeipifu);
+        }
+
+        /// <summary>
+        /// 广告皮肤按钮显示时，展示洞展示一个未拥有的皮肤
+        /// </summary>
+        public void ShowAdsSkin()
+        {
+            IsShowAdsSkin = UiMenuPanel.Btn_skinAds.gameObject.activeSelf && !HoleDataMgr.UserData.HaveAllLockSkin();
+            UiMenuPanel.Btn_skinAds.gameObject.SetActive(IsShowAdsSkin);
+            if (IsShowAdsSkin)
+            {
+                if (HoleDataMgr.UserData.IsGetSkin(tempSkinId))
+                {
+                    int attr = UnityEngine.Random.Range(1, 5);
+                    List<int> skins = SkinAttr(attr);
+                    while (skins.Count == 0)
+                    {
+                        attr = attr % 4 + 1;
+                        skins = SkinAttr(attr);
+                    }
+                    tempSkinId = skins[UnityEngine.Random.Range(0, skins.Count)];
+                }
+                InitHoleSkin(tempSkinId);
+            }
         }
 
         void TryUsingAdsCallBack(string name, bool state)
