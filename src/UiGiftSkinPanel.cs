@@ -74,7 +74,7 @@ namespace BlackHole
 
             if (btn.name == "Btn_Unlock")
             {
-                if (!Singleton<AdsManager>.Instance.AdsReady(Singleton<AdsManager>.Instance.getSkinAds))
+                if (!Singleton<AdsManager>.Instance.AdsReady(type == "pifushiwan" ? Singleton<AdsManager>.Instance.pifushiwan : Singleton<AdsManager>.Instance.getSkinAds))
                 {
                     Debug.LogError("Unity ======= " + Singleton<AdsManager>.Instance.AdsReady(Singleton<AdsManager>.Instance.getSkinAds));
                     PanelRoot.TipsPanel.NewChildPanel<UiTipsNetPanel>("UI/UiTips/UiTipsNetPanel").Show();

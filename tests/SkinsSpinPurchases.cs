@@ -140,13 +140,34 @@ namespace BlackHole.Tests
         }
 
         [Fact]
-        public void ResultSpinAfterATrialSkinMatchWearsTheSpunSkin()
+        public void ResultSpinAfterATrialSkinMatchWearsTheSpunSkinAndADuplicateKeepsTheOwnSkin()
         {
             string output = Play("", "click Btn_Start", "wait 4", "click Btn_StartSpeedUpClose", "click Btn_Pay", "wait 6", "world", "touch 200 -100", "wait 100",
                 "click Btn_GetSkin", "wait 1", "click Btn_click", "wait 5", "click Btn_get", "wait 4", "world");
             Assert.DoesNotContain(Skins(output, "hole Player").Single(), kept.SkinList);
             Assert.Equal(kept.CurSkin, Skins(output, "display hole").Single());
             Assert.Contains(kept.CurSkin, kept.SkinList);
+
+            string all = string.Join(",", Enumerable.Range(0, 26));
+            output = Play("\"CurSkin\":5,\"SkinList\":[" + all + "]", "open UiAwardPanel UI/UiMenu/SecondPanel/UiAwardPanel ResultInit", "click Btn_click", "wait 5", "ui",
+                "click Btn_get", "wait 4", "world");
+            Assert.Contains("Lab_own: +", output);
+            Assert.Equal(new[] { 5 }, Skins(output, "display hole"));
+            Assert.Equal(5, kept.CurSkin);
+        }
+
+        [Fact]
+        public void APaidSpinAfterTheFiveSpinRollsItsNextSkinAfresh()
+        {
+            string all = string.Join(",", Enumerable.Range(0, 26));
+            Game game = Boot("\"CurCoin\":1000,\"awardStep1\":true,\"freeAwardCount\":3,\"SkinList\":[" + all + "]");
+            foreach (string line in new[] { "wait 1", "click Btn_Luckynd", "wait 1", "click Btn_wuClick", "wait 5", "click Btn_wuGet", "wait 4", "click Btn_click", "wait 5" }) Host.Host.Run(line);
+            UnityEngine.UI.Image shown = PanelRoot.WinPanel.GetChildPanel<UiAwardPanel>().Img_Skin;
+            string first = shown.sprite.name;
+            foreach (string line in new[] { "click Btn_get", "wait 4", "click Btn_click", "wait 5" }) Host.Host.Run(line);
+            Assert.NotEqual(first, shown.sprite.name);
+            Assert.Equal("", Host.Host.Errors());
+            game.Dispose();
         }
 
         [Fact]

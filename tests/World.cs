@@ -197,6 +197,7 @@ namespace BlackHole.Tests
             robot.transform.position = player.transform.position;
             Wait(0.5f);
             Assert.True(player.IsDead && camera.IsGrey);
+            Assert.Equal(1, robot.BaseInfo.KillCount); // counted although the smaller hole's update found the overlap
             robot.transform.position = new Vector3(-100, 0, -100);
             Wait(5);
             Assert.False(player.IsDead || camera.IsGrey);

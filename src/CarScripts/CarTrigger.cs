@@ -57,7 +57,7 @@ public class CarTrigger : MonoBehaviour
     private void OnTriggerExit(Collider c)
     {
         var holeObj = c.transform.parent.parent.gameObject;
-        int layer = c.transform.parent.gameObject.layer;
+        int layer = holeObj.layer;
         
         if (IsInTriggerList(layer))
         {

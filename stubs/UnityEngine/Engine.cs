@@ -531,6 +531,7 @@ namespace UnityEngine
             if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
             return new Touch { position = StandIn.InputState.position };
         }
+        public static bool GetKey(KeyCode key) => false; // no keyboard here
         public static bool GetKeyDown(KeyCode key) => false; // no keyboard here
     }
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace BlackHole
@@ -25,7 +26,7 @@ namespace BlackHole
         {
             _isFollow = false;
             string[] holePos = ConfigMgr.ScenesConfig[HoleDataMgr.UserData.CurMapId.ToString()][13].Split('|');
-            var hole = new Vector3(float.Parse(holePos[0]), 0f, float.Parse(holePos[1]));
+            var hole = new Vector3(float.Parse(holePos[0], CultureInfo.InvariantCulture), 0f, float.Parse(holePos[1], CultureInfo.InvariantCulture));
             transform.position = hole + new Vector3(0, 30, -24);
             transform.LookAt(hole);
         }

@@ -248,5 +248,6 @@ public class UiMapsPanel : UiPanel
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        EventControl.RemvoeListener(this);
     }
 }

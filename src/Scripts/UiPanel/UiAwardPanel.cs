@@ -390,6 +390,7 @@ public class UiAwardPanel : UiPanel
                     }
                 }
             }
+            isfiveNd = false;
             Btn_click.gameObject.SetActive(false);
             Btn_wuClick.gameObject.SetActive(false);
             Btn_Close.gameObject.SetActive(false);
@@ -472,7 +473,7 @@ public class UiAwardPanel : UiPanel
         {
             if (Obj_wuskinGet.activeInHierarchy)
             {
-                BlackHole.HoleDataMgr.UserData.UnlockSkinCount += 5;
+                BlackHole.HoleDataMgr.UserData.UnlockSkinCount += new HashSet<int>(skinIds).Count;
                 for (int i = 0; i < skinIds.Length; i++)
                 {
                     BlackHole.HoleDataMgr.UserData.UpdateSkin(skinIds[i], true);
@@ -547,8 +548,11 @@ public class UiAwardPanel : UiPanel
         Btn_Close.gameObject.SetActive(true);
         base.Hide();
         base.CancelInvoke();
-        BlackHole.HoleDataMgr.UserData.CurSkin = skinId;
-        BlackHole.CommonData.IsTryUsingSkin = false; // the spun skin is worn (a trial from the match would stay on)
+        if (isGetNewSkin)
+        {
+            BlackHole.HoleDataMgr.UserData.CurSkin = skinId;
+        }
+        BlackHole.CommonData.IsTryUsingSkin = false; // a new spun skin is worn, else the own skin (a trial from the match would stay on)
         PanelRoot.WinPanel.GetChildPanel<BlackHole.UiMenuPanel>().Show();
     }
 

@@ -287,13 +287,13 @@ public class UiSkinItem : MonoBehaviour
     {
         SoundManager.PlaySound("tap_button");
         SDKManager.Instance.Event("tap_freeskin");
-        CommonData.tryUsingSkinId = id;
         if (!AdsManager.Instance.AdsReady(AdsManager.Instance.mianfeipifu))
         {
             //打开提示没有网络
             PanelRoot.TipsPanel.NewChildPanel<UiTipsNetPanel>("UI/UiTips/UiTipsNetPanel", LoadType.Resources).Show();
             return;
         }
+        CommonData.tryUsingSkinId = id;
         AdsManager.Instance.ShowAds(AdsManager.Instance.mianfeipifu);
     }
 

@@ -105,6 +105,8 @@ namespace BlackHole
                         if (player.HoleRadius > HoleRadius)
                         {
                             IsKilled(player);
+                            player.BaseInfo.KillCount = player.BaseInfo.KillCount + 1;
+                            HoleDataMgr.UnLockNewSkinAndNotice();
                         }
                         else
                         {
@@ -246,7 +248,7 @@ namespace BlackHole
             BaseInfo.ObjPlayerInfo.SetActive(false);
 
             _addScore = HoleLevel * 5 + 5;
-            player.Score += _addScore;
+            player.AddScore(_addScore);
             if (PlayerPool.IsPlayer(player))
             {
                 EventControl.Dispatch(this, "ScoreUpdate", _addScore);
@@ -314,7 +316,7 @@ namespace BlackHole
                 }
 
                 Score = Score + building.Score;
-                EateBuildingScore += Score;
+                EateBuildingScore += building.Score;
 
                 if (gameObject.name == SceneMgr.Instance.Player.gameObject.name)
                 {

@@ -197,6 +197,7 @@ namespace BlackHole
         {
             base.OnDestroy();
             EventControl.RemvoeListener<bool>(this, "BtnSpeedUpState", OpenSpeedUpBtn);
+            EventControl.RemvoeListener(this, "SpeedUpClick", OnBtnSpeedUpEvent);
         }
 
         protected override void Update()

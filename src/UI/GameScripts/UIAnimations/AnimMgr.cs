@@ -123,11 +123,11 @@ namespace BlackHole
 
         public static void ChangeRollNum(DG.Tweening.Sequence mScoreSequence, UnityEngine.UI.Text textComponent, float mOldScore, float newScore, float timer)
         {
-            DOTween.To((float value) =>
+            mScoreSequence.Append(DOTween.To((float value) =>
             {
                 double score = System.Math.Floor(value);
                 textComponent.text = score + string.Empty;
-            }, mOldScore, newScore, timer).SetEase(Ease.Linear);
+            }, mOldScore, newScore, timer).SetEase(Ease.Linear));
         }
     }
 }

@@ -516,7 +516,7 @@ namespace BlackHole
         protected override void Update()
         {
             base.Update();
-            if (Input.GetKeyDown(KeyCode.Alpha6) && Input.GetKeyDown(KeyCode.Alpha7)) {
+            if (Input.GetKey(KeyCode.Alpha6) && Input.GetKeyDown(KeyCode.Alpha7)) {
                 EventControl.Dispatch(this, "Map_Unlock", 2);
             }
 

@@ -4,6 +4,7 @@ using SoulEngine;
 using SoulEngine.UI;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using System.Globalization;
 using DG.Tweening;
 
 namespace BlackHole
@@ -116,7 +117,7 @@ namespace BlackHole
                 Skin = go.AddComponent<HoleSkin>();
                 string[] holePos = ConfigMgr.ScenesConfig[HoleDataMgr.UserData.CurMapId.ToString()][13].Split('|');
 
-                Skin.transform.position = new Vector3(float.Parse(holePos[0]), 0f, float.Parse(holePos[1]));
+                Skin.transform.position = new Vector3(float.Parse(holePos[0], CultureInfo.InvariantCulture), 0f, float.Parse(holePos[1], CultureInfo.InvariantCulture));
                 Skin.transform.localScale = Vector3.one * 6;
                 Skin.transform.GetChildByName("ColliderTrigger").gameObject.SetActive(false);
             }
@@ -572,12 +573,12 @@ namespace BlackHole
         /// </summary>
         public void SkinUsingAds()
         {
-            CommonData.tryUsingSkinId = tempSkinId;
             if (!AdsManager.Instance.AdsReady(AdsManager.Instance.mianfeipifu))
             {
                 PanelRoot.TipsPanel.NewChildPanel<UiTipsNetPanel>("UI/UiTips/UiTipsNetPanel").Show();
                 return;
             }
+            CommonData.tryUsingSkinId = tempSkinId;
             AdsManager.Instance.ShowAds(AdsManager.Instance.mianfeipifu);
         }
 

@@ -493,7 +493,7 @@ public class UiOlineAwardPanel : UiPanel{
                  lm.callBack = () =>
                    {
                        Sequence mySequence1 = DOTween.Sequence();
-                       mySequence1.SetAutoKill(false);
+                       mySequence1.SetAutoKill(true);
                        AnimMgr.ChangeRollNum(mySequence1, Lab_Coin, startCoin, resultCoin, addNum / 20);
                        Tr_FlyCoinIcon.gameObject.SetActive(false);
                        Tr_FlyCoinIcon.localPosition = vector;
@@ -623,6 +623,8 @@ public class UiOlineAwardPanel : UiPanel{
         EventControl.RemvoeListener<string, bool>(this, "Ads_OnlineAward", OnlineAward4);
 
         EventControl.RemvoeListener<string, bool>(this, "Ads_OnlineAward3", OnlineAward3);
+        EventControl.RemvoeListener(this, "Task3Over", Task3Over);
+        EventControl.RemvoeListener(this, "LookVideoRefPanel", RefPanel);
     }
 
     private string FormatTime(int s)
