@@ -40,6 +40,9 @@ namespace BlackHole.Tests
         private static int[] Skins(string output, string hole) =>
             Regex.Matches(output, "^" + hole + " .*skin (\\d+)", RegexOptions.Multiline).Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 
+        // the save field of a player who owns every skin
+        private static readonly string AllSkins = "\"SkinList\":[" + string.Join(",", Enumerable.Range(0, 26)) + "]";
+
         private static readonly string[] Spin = { "wait 1", "click Btn_Luckynd", "wait 1", "ui", "click Btn_click", "wait 5", "ui", "click Btn_get", "wait 4", "ui" };
 
         [Fact]
@@ -102,8 +105,7 @@ namespace BlackHole.Tests
         [Fact]
         public void PaidSpinOfAnOwnedSkinCosts80AndFliesItsRarityCoinsBack()
         {
-            string all = string.Join(",", Enumerable.Range(0, 26));
-            string output = Play("\"CurCoin\":100,\"awardStep1\":true,\"freeAwardCount\":3,\"SkinList\":[" + all + "]", Spin.Take(7).Concat(new[] { "click Btn_get", "ui", "wait 4", "ui" }).ToArray());
+            string output = Play("\"CurCoin\":100,\"awardStep1\":true,\"freeAwardCount\":3," + AllSkins, Spin.Take(7).Concat(new[] { "click Btn_get", "ui", "wait 4", "ui" }).ToArray());
             Assert.Contains("Lab_coin: 20", output);
             int back = int.Parse(Regex.Match(output, "Lab_own: \\+(\\d+)").Groups[1].Value);
             Assert.Contains(back, new[] { 15, 20, 40, 100 });
@@ -148,8 +150,7 @@ namespace BlackHole.Tests
             Assert.Equal(kept.CurSkin, Skins(output, "display hole").Single());
             Assert.Contains(kept.CurSkin, kept.SkinList);
 
-            string all = string.Join(",", Enumerable.Range(0, 26));
-            output = Play("\"CurSkin\":5,\"SkinList\":[" + all + "]", "open UiAwardPanel UI/UiMenu/SecondPanel/UiAwardPanel ResultInit", "click Btn_click", "wait 5", "ui",
+            output = Play("\"CurSkin\":5," + AllSkins, "open UiAwardPanel UI/UiMenu/SecondPanel/UiAwardPanel ResultInit", "click Btn_click", "wait 5", "ui",
                 "click Btn_get", "wait 4", "world");
             Assert.Contains("Lab_own: +", output);
             Assert.Equal(new[] { 5 }, Skins(output, "display hole"));
@@ -159,8 +160,7 @@ namespace BlackHole.Tests
         [Fact]
         public void APaidSpinAfterTheFiveSpinRollsItsNextSkinAfresh()
         {
-            string all = string.Join(",", Enumerable.Range(0, 26));
-            Game game = Boot("\"CurCoin\":1000,\"awardStep1\":true,\"freeAwardCount\":3,\"SkinList\":[" + all + "]");
+            Game game = Boot("\"CurCoin\":1000,\"awardStep1\":true,\"freeAwardCount\":3," + AllSkins);
             foreach (string line in new[] { "wait 1", "click Btn_Luckynd", "wait 1", "click Btn_wuClick", "wait 5", "click Btn_wuGet", "wait 4", "click Btn_click", "wait 5" }) Host.Host.Run(line);
             UnityEngine.UI.Image shown = PanelRoot.WinPanel.GetChildPanel<UiAwardPanel>().Img_Skin;
             string first = shown.sprite.name;
