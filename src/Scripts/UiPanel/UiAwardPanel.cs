@@ -773,7 +773,7 @@ public class UiAwardPanel : UiPanel
               lm.callBack = () =>
               {
                   Sequence seq = DOTween.Sequence();
-                  seq.SetAutoKill(false);
+                  seq.SetAutoKill(true);
                   BlackHole.AnimMgr.ChangeRollNum(seq, Lab_coin, startCoin, resultCoin, 1.5f);
                   Tr_FlyCoinIcon.gameObject.SetActive(false);
                   Tr_FlyCoinIcon.localPosition = temoPos;

@@ -466,7 +466,7 @@ namespace BlackHole
                 lm.callBack = () =>
                 {
                     Sequence s = DOTween.Sequence();
-                    s.SetAutoKill(false);
+                    s.SetAutoKill(true);
                     AnimMgr.ChangeRollNum(s, UiMenuPanel.Lab_Coin, startCoin, resultCoin, (int)(addNum / 20));
                     UiMenuPanel.Tr_FlyCoinIcon.gameObject.SetActive(false);
                     UiMenuPanel.Tr_FlyCoinIcon.localPosition = localPos;
