@@ -134,6 +134,9 @@ namespace BlackHole
                     case "shiwanpifu"://首页皮肤试玩
                         EventControl.Dispatch(this, MesgEvent.ADS_mainskin, adsType, state);
                         break;
+                    case "qugaunggao"://去广告一天
+                        EventControl.Dispatch(this, "qugaunggao", adsType, state);
+                        break;
                 }
             }
             else

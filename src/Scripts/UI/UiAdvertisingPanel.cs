@@ -20,6 +20,7 @@ namespace BlackHole
         protected override void Awake()
         {
             base.Awake();
+            EventControl.AddListener<string, bool>(this, "qugaunggao", AdsDone);
             Close(false);
         }
 

@@ -208,7 +208,7 @@ public class UiSkinPanel : UiPanel
     {
         if (state)
         {
-            SDKManager.Instance.Event("use_freeskin"); //使用免费皮肤"
+            // use_freeskin: UiMenuMediator.TryUsingAdsCallBack hears every free-skin ad and reports it once
             UiSkinItem item = null;
             foreach (var skin in skinItemList)
             {
@@ -227,7 +227,6 @@ public class UiSkinPanel : UiPanel
                 }
             }
             trySkinList.Add(item);
-            SDKManager.Instance.Event("use_freeskin");
             CommonData.IsTryUsingSkin = true;
             item.TryUsingCallBack_Click();
             watchSkinAds = true;
