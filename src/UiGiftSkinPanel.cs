@@ -111,6 +111,7 @@ namespace BlackHole
 
         private void AdsTryPlaySkinDone(string name, bool state)
         {
+            if (!state) return;
             CommonData.IsTryUsingSkin = true;
             CommonData.tryUsingSkinId = skinId;
             EventControl.Dispatch(this, "ChooseLevel", mapId);

@@ -193,6 +193,7 @@ namespace BlackHole.Tests
 
             PlayerPool.Player.AddScore(BuildingPool.Sum * 96 / 100);
             Assert.Contains("<UiResurrectPanel>", Run("wait 91", "ui"));
+            SoulEngine.EventControl.Dispatch(null, "siwangfuhuo", "siwangfuhuo", false); // a failed revive ad gives no +10 s
             Assert.Contains("Lab_Reward: +60", Run("wait 6", "ui")); // 95 % to 100 %: 40 coins ×1.5
             Assert.Equal(1, HoleDataMgr.UserData.FinishSingleModel);
             Assert.True(HoleDataMgr.UserData.GetMaxProgress(0) >= 95);

@@ -113,6 +113,7 @@ namespace BlackHole
         /// <param name="state"></param>
         private void AdsContinueDone(string name, bool state)
         {
+            if (!state) return;
             //恢复参数
             CommonData.SetGameOver(false);
             SceneMgr.Instance.ResetScene();

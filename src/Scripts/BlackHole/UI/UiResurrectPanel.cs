@@ -90,6 +90,7 @@ namespace BlackHole
 
         private void AdsDone(string name, bool state)
         {
+            if (!state) return;
             CommonData.siwangfuhuoAds = true;
             ((UiPlayPanel) ParentPanel).Mediator.AdResrrentCount++;
             Log.Warning(" UiResurrectPanel AdsContinueDone: " + name);

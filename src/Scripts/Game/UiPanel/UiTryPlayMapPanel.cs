@@ -65,6 +65,7 @@ namespace BlackHole
         //看完广告，本关可以打开
         private void AdsDone(string name, bool state)
         {
+            if (!state) return;
             Debug.Log(" AdsDone ====  " + name);
             CloseImmediate(false);
             HoleDataMgr.UserData.AddCity(mapId, false, false);

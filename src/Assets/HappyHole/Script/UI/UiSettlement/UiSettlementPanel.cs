@@ -299,6 +299,7 @@ namespace BlackHole
 
         void AdsContinueDone(string name, bool state)
         {
+            if (!state) return;
             Log.Debug(" ---------------- ");
             CommonData.SetGameOver(false);
             UnitySingleton<SceneMgr>.Instance.ResetScene();
